@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Limit30FPS : MonoBehaviour
+{
+    void Awake()
+    {
+        Application.targetFrameRate = 30;
+    }
+}

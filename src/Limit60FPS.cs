@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Limit60FPS : MonoBehaviour
+{
+    void Awake()
+    {
+        Application.targetFrameRate = 60;
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine.EventSystems;
+
+public class LootingSlot : Slot
+{
+    public override void OnDrop(PointerEventData eventData)
+    {
+        base.OnDrop(eventData);
+
+        ItemData.Container = SlotContainer.Looting;
+    }
+}
