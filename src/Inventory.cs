@@ -502,6 +502,7 @@ public class Inventory : MonoBehaviour
 
         ItemData data = newItemGo.GetComponent<ItemData>();
         data.Initialize(slot, newItem);
+        data.Container = container;
 
     }
 
@@ -849,6 +850,20 @@ public class Inventory : MonoBehaviour
 
     bool HasAllCraftingRequirements(Item craftingItem)
     {
+        foreach (CraftingRequirement craftingRequirement in craftingItem.craftingRequirements)
+        {
+            int amount = 0;
+
+            foreach (InventorySlot slot in InventorySlots)
+            {
+                if (!slot.IsEmpty && slot.ItemData.Item.name == craftingRequirement.name)
+                    amount += slot.ItemData.Item.IsStackable ? slot.ItemData.Item.stack : 1;
+            }
+
+            if (amount < craftingRequirement.amount)
+                return false;
+        }
+
         return true;
     }
 

@@ -52,7 +52,7 @@ public class ItemData : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
         }
 
         if (destroy)
-            Destroy(gameObject);
+            Destroy();
 
         Inventory.Instance.SaveLocalInventoryItems();
     }

@@ -213,20 +213,10 @@ public class MainMenu : Photon.PunBehaviour
             server.SetAsFirstSibling(); 
         }
         server.FindChild("PlayersCountText").GetComponent<Text>().text = info.playerCount + "/" + info.maxPlayers;
-        ListenToEvent(joinButton, EventTriggerType.PointerClick, (eventData) => { OnJoinTapped(serverPasswordInputField, serverName, isOfficialServer, serverPassword, isPrivate); });
+        EventHelper.ListenToEvent(joinButton, EventTriggerType.PointerClick, (eventData) => { OnJoinTapped(serverPasswordInputField, serverName, isOfficialServer, serverPassword, isPrivate); });
     }
     #endregion
     #region EVENTS
-    EventTrigger.Entry ListenToEvent(Button button, EventTriggerType eventType, UnityEngine.Events.UnityAction<BaseEventData> callback)
-    {
-        EventTrigger trigger = button.gameObject.AddComponent<EventTrigger>();
-        EventTrigger.Entry entry = new EventTrigger.Entry();
-        entry.eventID = eventType;
-        entry.callback = new EventTrigger.TriggerEvent();
-        entry.callback.AddListener(callback);
-        trigger.triggers.Add(entry);
-        return entry;
-    }
     void OnJoinTapped(InputField serverPasswordInputField, string serverName, string isOfficialServer, string serverPassword, bool isPrivate)
     {
         if (isPrivate)

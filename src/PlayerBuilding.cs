@@ -12,7 +12,7 @@ public class PlayerBuilding : PhotonCloudBuildingPlacer
     {
         get
         {
-            if (playerController.viewMode == PlayerController.ViewMode.FirstPerson && playerController.IsMine)
+            if (playerController.viewMode == PlayerController.ViewMode.FPS && playerController.IsMine)
                 return playerController.fpsCameraTransform.GetComponent<Camera>();
             else
                 return playerController.tpsCameraTransform.GetComponent<Camera>();
@@ -25,7 +25,7 @@ public class PlayerBuilding : PhotonCloudBuildingPlacer
     {
         get
         {
-            Transform cameraTransform = playerController.viewMode == PlayerController.ViewMode.FirstPerson && playerController.IsMine ? playerController.fpsCameraTransform : playerController.tpsCameraTransform;
+            Transform cameraTransform = playerController.viewMode == PlayerController.ViewMode.FPS && playerController.IsMine ? playerController.fpsCameraTransform : playerController.tpsCameraTransform;
 
             Vector3 dir = cameraTransform.forward;
             Vector3 pos = playerController.myTransform.position + Vector3.up * playerController.cameraController.heightOffset;

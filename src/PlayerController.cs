@@ -8,6 +8,12 @@ using uConstruct.Core.Physics;
 
 public class PlayerController : Photon.MonoBehaviour, IUTCPhysicsIgnored
 {
+    public enum ViewMode
+    {
+        FPS,
+        TPS
+    }
+
     public static int skinColorIndex;
     public const float AIMTRANSITIONTIME = 0.25f;
 
@@ -273,8 +279,8 @@ public class PlayerController : Photon.MonoBehaviour, IUTCPhysicsIgnored
             {
                 inventory.AddItem(ItemDatabase.Instance.GetItemByID(inventory.hammerID));
             }
-
-            Inventory.Instance.LoadLocalInventoryItems();
+            else
+                Inventory.Instance.LoadLocalInventoryItems();
             AmmoHandler.LoadAll();
 
             if (ObscuredPrefs.HasKey("Health"))
@@ -411,7 +417,7 @@ public class PlayerController : Photon.MonoBehaviour, IUTCPhysicsIgnored
 
             if (CF2Input.GetKeyDown(KeyCode.U))
             {
-                photonView.RPC("Gesture", PhotonTargets.AllBuffered);
+                photonView.RPC("Gesture", PhotonTargets.AllBuffered, 0);
             }
 
             horizontal = CF2Input.GetAxis("Horizontal");

@@ -19,6 +19,7 @@ public class Shop : MonoBehaviour, IIAPDelegate
         foreach (KeyValuePair<string, IAPProduct> product in products)
         {
             IAPProduct item = product.Value;
+            HandlePruductPurchase(item, true);
         }
     }
 

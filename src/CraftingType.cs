@@ -1,0 +1,8 @@
+public enum CraftingType
+{
+    None,
+    Tool,
+    Cloth,
+    Weapon,
+    Build
+}

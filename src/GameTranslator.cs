@@ -1,0 +1,4 @@
+public static class GameTranslator
+{
+    public static GameLanguage DefaultLanguage = GameLanguage.English;
+}

@@ -1,0 +1,7 @@
+public enum SlotContainer
+{
+    Inventory,
+    Equipment,
+    QuickAccess,
+    Looting
+}

@@ -1,0 +1,451 @@
+// Stands in for PhotonNetwork of the Photon PUN classic networking API: connecting, the lobby,
+// rooms, the master client, network instantiation and level loading. A plain stand-in: the
+// server lives in this process. State changes at once; the callbacks reach every
+// Photon.PunBehaviour on the next frame, as a real server's answers would. The host (example
+// and tests) reads CloudRegion, connected, insideLobby, inRoom, room and masterClient, and
+// calls CutConnection, AddRoom, AddRemotePlayer and Reset.
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class PhotonNetwork
+{
+    private class NetworkObject
+    {
+        public GameObject gameObject;
+        public PhotonPlayer owner;
+    }
+
+    private static readonly List<Room> rooms = new List<Room>();
+    private static readonly List<NetworkObject> networkObjects = new List<NetworkObject>();
+    private static int lastActorID = 1;
+    private static int generation;
+
+    public static bool autoJoinLobby = true;
+    public static bool automaticallySyncScene;
+
+    /// <summary>
+    /// Host read: the region of the last connect: "best" or a region code like "eu"; null before
+    /// the first connect.
+    /// </summary>
+    public static string CloudRegion;
+
+    /// <summary>
+    /// Host read: connected to the in-process server.
+    /// </summary>
+    public static bool connected { get; private set; }
+
+    /// <summary>
+    /// Host read: in the lobby (connected with autoJoinLobby, not in a room).
+    /// </summary>
+    public static bool insideLobby { get; private set; }
+
+    public static Room room { get; private set; }
+
+    public static bool inRoom
+    {
+        get { return room != null; }
+    }
+
+    public static PhotonPlayer player { get; private set; } = new PhotonPlayer(true, 1, "");
+
+    public static PhotonPlayer masterClient
+    {
+        get { return room == null ? null : room.masterClient; }
+    }
+
+    public static bool isMasterClient
+    {
+        get { return room != null && room.masterClient == player; }
+    }
+
+    public static PhotonPlayer[] otherPlayers
+    {
+        get
+        {
+            List<PhotonPlayer> others = new List<PhotonPlayer>();
+            if (room != null)
+            {
+                foreach (PhotonPlayer other in room.players)
+                {
+                    if (other != player)
+                    {
+                        others.Add(other);
+                    }
+                }
+            }
+            return others.ToArray();
+        }
+    }
+
+    #region Connection
+
+    public static bool ConnectToBestCloudServer(string gameVersion)
+    {
+        return Connect("best", gameVersion);
+    }
+
+    public static bool ConnectToRegion(CloudRegionCode region, string gameVersion)
+    {
+        return Connect(region.ToString(), gameVersion);
+    }
+
+    private static bool Connect(string region, string gameVersion)
+    {
+        if (connected)
+        {
+            Debug.LogError("PhotonNetwork: already connected (region " + CloudRegion + "); disconnect first");
+            return false;
+        }
+
+        connected = true;
+        CloudRegion = region;
+        Debug.Log("PhotonNetwork: connected to region " + region + ", version " + gameVersion);
+
+        if (autoJoinLobby)
+        {
+            insideLobby = true;
+            Debug.Log("PhotonNetwork: joined the lobby");
+            Send(behaviour => behaviour.OnJoinedLobby());
+            Send(behaviour => behaviour.OnReceivedRoomListUpdate());
+        }
+        else
+        {
+            Send(behaviour => behaviour.OnConnectedToMaster());
+        }
+        return true;
+    }
+
+    public static void Disconnect()
+    {
+        if (!connected)
+        {
+            return;
+        }
+        Debug.Log("PhotonNetwork: disconnecting");
+        DropConnection();
+    }
+
+    /// <summary>
+    /// Host call: the connection is lost; the same as Disconnect for the game.
+    /// </summary>
+    public static void CutConnection()
+    {
+        if (!connected)
+        {
+            return;
+        }
+        Debug.Log("PhotonNetwork: connection lost");
+        DropConnection();
+    }
+
+    private static void DropConnection()
+    {
+        LeaveRoom();
+        connected = false;
+        insideLobby = false;
+        Send(behaviour => behaviour.OnDisconnectedFromPhoton());
+    }
+
+    #endregion
+
+    #region Rooms
+
+    public static RoomInfo[] GetRoomList()
+    {
+        List<RoomInfo> listed = new List<RoomInfo>();
+        if (connected)
+        {
+            foreach (Room listedRoom in rooms)
+            {
+                if (listedRoom.IsVisible)
+                {
+                    listed.Add(listedRoom);
+                }
+            }
+        }
+        return listed.ToArray();
+    }
+
+    public static bool CreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby)
+    {
+        if (!connected || inRoom)
+        {
+            Debug.LogError("PhotonNetwork: CreateRoom needs a connection and no room");
+            return false;
+        }
+
+        if (FindRoom(roomName) != null)
+        {
+            Debug.Log("PhotonNetwork: creating room " + roomName + " failed: the name is taken");
+            Send(behaviour => behaviour.OnPhotonCreateRoomFailed(new object[] { 32766, "A room with that name exists" }));
+            return true;
+        }
+
+        RoomOptions options = roomOptions == null ? new RoomOptions() : roomOptions;
+        Room created = new Room(roomName, options.MaxPlayers, options.IsOpen, options.IsVisible);
+        created.players.Add(player);
+        created.masterClient = player;
+        rooms.Add(created);
+        room = created;
+        insideLobby = false;
+
+        Debug.Log("PhotonNetwork: created and joined room " + roomName);
+        Send(behaviour => behaviour.OnJoinedRoom());
+        return true;
+    }
+
+    public static bool JoinRoom(string roomName)
+    {
+        if (!connected || inRoom)
+        {
+            Debug.LogError("PhotonNetwork: JoinRoom needs a connection and no room");
+            return false;
+        }
+
+        Room found = FindRoom(roomName);
+        if (found == null || !found.IsOpen || !found.HasSpace)
+        {
+            Debug.Log("PhotonNetwork: joining room " + roomName + " failed");
+            Send(behaviour => behaviour.OnPhotonJoinRoomFailed(new object[] { 32758, "The room is missing, closed or full" }));
+            return true;
+        }
+
+        found.players.Add(player);
+        if (found.masterClient == null)
+        {
+            found.masterClient = player;
+        }
+        room = found;
+        insideLobby = false;
+
+        Debug.Log("PhotonNetwork: joined room " + roomName);
+        Send(behaviour => behaviour.OnJoinedRoom());
+        return true;
+    }
+
+    /// <summary>
+    /// Host call: lists a room made by someone else, with that many remote players in it (the
+    /// first one is its master).
+    /// </summary>
+    public static RoomInfo AddRoom(string roomName, int maxPlayers, int players, bool isOpen = true)
+    {
+        if (FindRoom(roomName) != null)
+        {
+            Debug.LogError("PhotonNetwork: a room named " + roomName + " exists");
+            return null;
+        }
+
+        Room added = new Room(roomName, maxPlayers, isOpen, true);
+        for (int i = 0; i < players; i++)
+        {
+            PhotonPlayer remote = NewRemotePlayer("Player " + (lastActorID + 1));
+            added.players.Add(remote);
+            if (added.masterClient == null)
+            {
+                added.masterClient = remote;
+            }
+        }
+        rooms.Add(added);
+        RoomListChanged();
+        return added;
+    }
+
+    /// <summary>
+    /// Host call: a remote player joins the local player's room.
+    /// </summary>
+    public static PhotonPlayer AddRemotePlayer(string name)
+    {
+        if (room == null)
+        {
+            Debug.LogError("PhotonNetwork: AddRemotePlayer needs a room");
+            return null;
+        }
+
+        PhotonPlayer remote = NewRemotePlayer(name);
+        room.players.Add(remote);
+        RoomListChanged();
+        return remote;
+    }
+
+    public static bool SetMasterClient(PhotonPlayer masterClientPlayer)
+    {
+        if (!isMasterClient || masterClientPlayer == null || !room.players.Contains(masterClientPlayer))
+        {
+            Debug.LogError("PhotonNetwork: SetMasterClient needs the local master and a player of the room");
+            return false;
+        }
+
+        room.masterClient = masterClientPlayer;
+        Debug.Log("PhotonNetwork: master client is now " + masterClientPlayer);
+        Send(behaviour => behaviour.OnMasterClientSwitched(masterClientPlayer));
+        return true;
+    }
+
+    private static void LeaveRoom()
+    {
+        if (room == null)
+        {
+            return;
+        }
+
+        Room left = room;
+        room = null;
+        left.players.Remove(player);
+        if (left.players.Count == 0)
+        {
+            rooms.Remove(left);
+        }
+        else if (left.masterClient == player)
+        {
+            left.masterClient = left.players[0];
+        }
+
+        Debug.Log("PhotonNetwork: left room " + left.name);
+        Send(behaviour => behaviour.OnLeftRoom());
+        RoomListChanged();
+    }
+
+    private static Room FindRoom(string roomName)
+    {
+        foreach (Room listedRoom in rooms)
+        {
+            if (listedRoom.name == roomName)
+            {
+                return listedRoom;
+            }
+        }
+        return null;
+    }
+
+    private static PhotonPlayer NewRemotePlayer(string name)
+    {
+        lastActorID++;
+        return new PhotonPlayer(false, lastActorID, name);
+    }
+
+    private static void RoomListChanged()
+    {
+        if (insideLobby)
+        {
+            Send(behaviour => behaviour.OnReceivedRoomListUpdate());
+        }
+    }
+
+    #endregion
+
+    #region Objects and levels
+
+    public static void LoadLevel(string levelName)
+    {
+        EngineHost.LoadScene(levelName);
+    }
+
+    /// <summary>
+    /// Makes a copy of the resource prefab owned by the local player.
+    /// </summary>
+    public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, int group, object[] data = null)
+    {
+        return InstantiateNetworked(prefabName, position, rotation, player, data);
+    }
+
+    /// <summary>
+    /// Makes a copy of the resource prefab owned by the room (no player).
+    /// </summary>
+    public static GameObject InstantiateSceneObject(string prefabName, Vector3 position, Quaternion rotation, int group, object[] data = null)
+    {
+        return InstantiateNetworked(prefabName, position, rotation, null, data);
+    }
+
+    private static GameObject InstantiateNetworked(string prefabName, Vector3 position, Quaternion rotation, PhotonPlayer owner, object[] data)
+    {
+        GameObject prefab = Resources.Load<GameObject>(prefabName);
+        if (prefab == null)
+        {
+            Debug.LogError("PhotonNetwork: no resource prefab named " + prefabName);
+            return null;
+        }
+
+        GameObject copy = EngineHost.Instantiate(prefab, position, rotation, created =>
+        {
+            foreach (PhotonView view in created.GetComponentsInChildren<PhotonView>(true))
+            {
+                view.SetInstantiated(owner, data);
+            }
+        });
+
+        networkObjects.Add(new NetworkObject { gameObject = copy, owner = owner });
+        return copy;
+    }
+
+    /// <summary>
+    /// Destroys every object the player instantiated.
+    /// </summary>
+    public static void DestroyPlayerObjects(PhotonPlayer targetPlayer)
+    {
+        for (int i = networkObjects.Count - 1; i >= 0; i--)
+        {
+            NetworkObject networkObject = networkObjects[i];
+            if (networkObject.gameObject == null)
+            {
+                networkObjects.RemoveAt(i);
+            }
+            else if (networkObject.owner == targetPlayer)
+            {
+                Object.Destroy(networkObject.gameObject);
+                networkObjects.RemoveAt(i);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Buffered RPCs are not kept here, so there is nothing to remove.
+    /// </summary>
+    public static void RemoveRPCs(PhotonPlayer targetPlayer)
+    {
+    }
+
+    #endregion
+
+    /// <summary>
+    /// Host call: clears all state (connection, rooms, players, views, voice settings); callbacks
+    /// still queued are dropped.
+    /// </summary>
+    public static void Reset()
+    {
+        generation++;
+        autoJoinLobby = true;
+        automaticallySyncScene = false;
+        CloudRegion = null;
+        connected = false;
+        insideLobby = false;
+        room = null;
+        rooms.Clear();
+        networkObjects.Clear();
+        lastActorID = 1;
+        player = new PhotonPlayer(true, 1, "");
+        PhotonView.ResetViews();
+        PhotonVoiceSettings.ResetInstance();
+    }
+
+    /// <summary>
+    /// Delivers a callback to every PunBehaviour in the scene at the start of the next frame.
+    /// </summary>
+    private static void Send(System.Action<Photon.PunBehaviour> callback)
+    {
+        int sentGeneration = generation;
+        EngineHost.Queue(() =>
+        {
+            if (sentGeneration != generation)
+            {
+                return;
+            }
+            foreach (Photon.PunBehaviour behaviour in Object.FindObjectsOfType<Photon.PunBehaviour>())
+            {
+                if (behaviour != null)
+                {
+                    callback(behaviour);
+                }
+            }
+        });
+    }
+}
