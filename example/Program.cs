@@ -2,6 +2,7 @@
 // until "quit" or the end of the input; an empty line steps one frame. PlayerPrefs are kept in
 // game.prefs, so a second start continues the saved game.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
 using UnityEngine;
@@ -35,7 +36,7 @@ public static class Program
 
     public static void Run(string line)
     {
-        string[] words = line.Split(new char[] { ' ' }, 4, StringSplitOptions.RemoveEmptyEntries);
+        string[] words = Words(line);
         string command = words.Length > 0 ? words[0] : "";
         string rest = line.Length > command.Length ? line.Substring(command.Length).Trim() : "";
         switch (command)
@@ -57,7 +58,7 @@ public static class Program
                 EngineHost.Release(Key(words[1]));
                 break;
             case "axis":
-                EngineHost.SetAxis(words[1], float.Parse(words[2]));
+                EngineHost.SetAxis(rest.Substring(0, rest.LastIndexOf(' ')).Trim('"'), float.Parse(rest.Substring(rest.LastIndexOf(' ') + 1)));
                 break;
             case "mouse":
                 EngineHost.SetMouse(new Vector3(float.Parse(words[1]), float.Parse(words[2]), 0));
@@ -124,6 +125,22 @@ public static class Program
         }
     }
 
+    // At most four words, the last one the rest of the line; a word in double quotes may hold spaces ("My Player").
+    static string[] Words(string line)
+    {
+        List<string> words = new List<string>();
+        string rest = line.Trim();
+        while (rest.Length > 0)
+        {
+            int end = words.Count == 3 ? rest.Length : rest.StartsWith("\"") ? rest.IndexOf('"', 1) + 1 : rest.IndexOf(' ');
+            if (end <= 0)
+                end = rest.Length;
+            words.Add(rest.Substring(0, end).Trim('"'));
+            rest = rest.Substring(end).Trim();
+        }
+        return words.ToArray();
+    }
+
     static KeyCode Key(string name)
     {
         return (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
@@ -156,8 +173,8 @@ public static class Program
     {
         foreach (Component component in target.GetComponents<Component>())
         {
-            MethodInfo info = component.GetType().GetMethod(method);
-            if (info == null || info.GetParameters().Length != (arg == null ? 0 : 1))
+            MethodInfo info = Array.Find(component.GetType().GetMethods(), m => m.Name == method && m.GetParameters().Length == (arg == null ? 0 : 1));
+            if (info == null)
                 continue;
             object value = null;
             if (arg != null)
@@ -196,6 +213,12 @@ public static class Program
                 line += " field=\"" + ((InputField)component).text + "\"";
             else if (component is Image)
                 line += " image=" + ((Image)component).sprite + (((Image)component).enabled ? "" : "(off)") + " " + ((Image)component).color;
+            else if (component is Transform && !(component is RectTransform))
+                line += " at " + target.position + " turned " + target.eulerAngles;
+            else if (component is Animation)
+                line += " animation=" + ((Animation)component).playing;
+            else if (component is Renderer)
+                line += " material=" + ((Renderer)component).material + " offset=" + ((Renderer)component).material.mainTextureOffset;
             else if (component is ItemData && ((ItemData)component).Item != null)
                 line += " item=" + ((ItemData)component).Item.name + "x" + ((ItemData)component).Item.stack;
         }

@@ -309,6 +309,7 @@ public static class Scenes
         {
             new SpawnItem { itemID = 4, spawnPoints = new Transform[] { loot }, spawnRate = 2, dropChance = 100 },
             new SpawnItem { itemID = 3, spawnPoints = new Transform[] { loot }, spawnRate = 1, dropChance = 50 },
+            new SpawnItem { itemID = 5, spawnPoints = new Transform[] { loot }, spawnRate = 1, dropChance = 100 },
             new SpawnItem { itemID = -1, itemName = "Barrel", spawnPoints = new Transform[] { loot }, spawnRate = 1, dropChance = 100 }
         };
 

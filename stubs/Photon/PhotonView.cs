@@ -130,7 +130,7 @@ public class PhotonView : UnityEngine.MonoBehaviour
         {
             if (nameFound)
             {
-                Debug.LogError("PhotonView " + viewID + ": RPC " + methodName + " has no [PunRPC] method taking these " + parameters.Length + " argument(s) on " + gameObject.name);
+                Debug.LogError("PhotonView " + viewID + ": RPC " + methodName + " has no [PunRPC] method taking (" + ArgumentTypes(parameters) + ") on " + gameObject.name);
             }
             else
             {
@@ -201,6 +201,16 @@ public class PhotonView : UnityEngine.MonoBehaviour
         }
 
         return true;
+    }
+
+    private static string ArgumentTypes(object[] parameters)
+    {
+        string[] names = new string[parameters.Length];
+        for (int i = 0; i < parameters.Length; i++)
+        {
+            names[i] = parameters[i] == null ? "null" : parameters[i].GetType().Name;
+        }
+        return string.Join(", ", names);
     }
 
     /// <summary>

@@ -130,6 +130,7 @@ namespace UnityEngine
             SceneName = null;
             FrameCount = 0;
             Time.time = 0;
+            Time.deltaTime = 0.02f;
             Input.Reset();
             PlayerPrefs.DeleteAll();
             Cursor.lockState = CursorLockMode.None;

@@ -11,12 +11,12 @@ namespace uConstruct.Extensions.PCloudExtension
         /// <summary>
         /// How far the ray looks for a collider to put the preview on.
         /// </summary>
-        public const float PlaceDistance = 10f;
+        private const float PlaceDistance = 10f;
 
         /// <summary>
         /// How far along the ray the preview floats when it meets no collider.
         /// </summary>
-        public const float FreeDistance = 3f;
+        private const float FreeDistance = 3f;
 
         /// <summary>
         /// The building prefabs, filled by the scene; each a resource prefab (found by its name)

@@ -1,0 +1,55 @@
+using UnityEngine;
+using Xunit;
+
+public class SceneTests
+{
+    [Fact]
+    public void X1_X2_X3_X4_MenuSceneBehaviours()
+    {
+        Game.Menu();
+        Transform head = Scenes.Find("Head");
+        Game.Run("mouse 700 300", "frames 50");
+
+        Assert.Equal(60, Application.targetFrameRate);
+        Assert.Equal(DepthTextureMode.Depth, Game.Get<Camera>("Main Camera").depthTextureMode);
+        Assert.InRange(head.eulerAngles.y, 10, 90);
+        Assert.InRange(Game.Get<Renderer>("Sky").material.mainTextureOffset.x, 0.09f, 0.11f);
+
+        Game.Play();
+        Assert.Equal(30, Application.targetFrameRate);
+    }
+
+    [Fact]
+    public void X5_PlanesFlyOverAfterAWaitAndStopLater()
+    {
+        Game.Play().hungerSpeed = 0;
+        Time.deltaTime = 1;
+        Animation plane = Game.Get<Animation>("Plane1");
+        int frames = 0;
+        while (!plane.isPlaying && frames++ < 2001)
+        {
+            EngineHost.Step();
+        }
+        Assert.Equal("test1", plane.playing);
+        Assert.True(Game.Get<AudioSource>("Plane1").enabled);
+        while (plane.isPlaying && frames++ < 4002)
+        {
+            EngineHost.Step();
+        }
+        Assert.False(plane.isPlaying);
+    }
+
+    [Fact]
+    public void X6_LoadingKeepsItsScreenUntilThePlayerHasStarted()
+    {
+        Game.Menu();
+        Game.Run("type MainMenu/CreateServerPanel/NameField Test", "tap MainMenu OnCreateTapped", "");
+
+        Assert.Equal("Spawning loots...", Game.Text("Loading/LoadingText"));
+        Game.Run("");
+        Assert.Equal("Spawning player...", Game.Text("Loading/LoadingText"));
+        Game.Run("frames 3");
+        Assert.Null(Scenes.Find("Loading"));
+        Assert.NotNull(PlayerController.Instance);
+    }
+}
