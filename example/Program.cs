@@ -114,7 +114,14 @@ public static class Program
                 PhotonNetwork.AddRoom(words[1], int.Parse(words[2]), int.Parse(words[3]));
                 break;
             case "player":
-                PhotonNetwork.AddRemotePlayer(words[1]);
+                PhotonPlayer remote = PhotonNetwork.AddRemotePlayer(words[1]);
+                if (remote != null && EngineHost.SceneName == Scenes.Game)
+                {
+                    GameObject avatar = PhotonNetwork.InstantiateAs(remote, "Player", Vector3.zero, Quaternion.identity);
+                    avatar.name = words[1];
+                    avatar.GetComponent<PhotonView>().RPC("SetPlayerName", PhotonTargets.AllBuffered, words[1]);
+                    avatar.GetComponent<PhotonView>().RPC("UpdateSkinColor", PhotonTargets.AllBuffered, 0);
+                }
                 break;
             case "cut":
                 PhotonNetwork.CutConnection();
@@ -208,7 +215,7 @@ public static class Program
         foreach (Component component in target.GetComponents<Component>())
         {
             if (component is Text)
-                line += " text=\"" + ((Text)component).text + "\"";
+                line += " text=\"" + ((Text)component).text + "\"" + (((Text)component).enabled ? "" : "(off)");
             else if (component is InputField)
                 line += " field=\"" + ((InputField)component).text + "\"";
             else if (component is Image)
@@ -217,6 +224,12 @@ public static class Program
                 line += " at " + target.position + " turned " + target.eulerAngles;
             else if (component is Animation)
                 line += " animation=" + ((Animation)component).playing;
+            else if (component is Animator)
+                line += " triggers=" + string.Join(",", ((Animator)component).triggers);
+            else if (component is AudioSource)
+                line += " played=" + ((AudioSource)component).lastPlayed + " (" + ((AudioSource)component).playCount + ")";
+            else if (component is Rigidbody)
+                line += " velocity=" + ((Rigidbody)component).velocity;
             else if (component is Renderer)
                 line += " material=" + ((Renderer)component).material + " offset=" + ((Renderer)component).material.mainTextureOffset;
             else if (component is ItemData && ((ItemData)component).Item != null)

@@ -949,6 +949,8 @@ public class PlayerController : Photon.MonoBehaviour, IUTCPhysicsIgnored
                 if (ammoExists)
                 {
                     photonView.RPC("ReloadWeapon", PhotonTargets.All);
+                    inventory.SaveLocalInventoryItems();
+                    AmmoHandler.SaveAll();
                 }
                 else
                 {

@@ -3,7 +3,7 @@
 // server lives in this process. State changes at once; the callbacks reach every
 // Photon.PunBehaviour on the next frame, as a real server's answers would. The host (example
 // and tests) reads CloudRegion, connected, insideLobby, inRoom, room and masterClient, and
-// calls CutConnection, AddRoom, AddRemotePlayer and Reset.
+// calls CutConnection, AddRoom, AddRemotePlayer, InstantiateAs and Reset.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -354,6 +354,15 @@ public static class PhotonNetwork
     public static GameObject InstantiateSceneObject(string prefabName, Vector3 position, Quaternion rotation, int group, object[] data = null)
     {
         return InstantiateNetworked(prefabName, position, rotation, null, data);
+    }
+
+    /// <summary>
+    /// Host call: a copy of the resource prefab owned by another player of the room, as that
+    /// player's own Instantiate makes it here.
+    /// </summary>
+    public static GameObject InstantiateAs(PhotonPlayer owner, string prefabName, Vector3 position, Quaternion rotation, object[] data = null)
+    {
+        return InstantiateNetworked(prefabName, position, rotation, owner, data);
     }
 
     private static GameObject InstantiateNetworked(string prefabName, Vector3 position, Quaternion rotation, PhotonPlayer owner, object[] data)

@@ -1,0 +1,238 @@
+using CodeStage.AntiCheat.ObscuredTypes;
+using uConstruct.Extensions.PCloudExtension;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class PlayerTests
+{
+    const string Fps = "My Player/CameraController/FPSCameraHolder/";
+
+    static bool Active(string path)
+    {
+        return Scenes.Find(path).gameObject.activeSelf;
+    }
+
+    static Transform InFront(string path, float distance)
+    {
+        Transform eye = Scenes.Find("My Player/CameraController");
+        Transform target = Scenes.Find(path);
+        target.position = eye.position + eye.forward * distance;
+        return target;
+    }
+
+    static void Add(string name, int stack = 0, int slot = -1)
+    {
+        Item item = ItemDatabase.Instance.GetItemByName(name);
+        item.stack = stack;
+        if (slot < 0)
+            Inventory.Instance.AddItem(item);
+        else
+            Inventory.Instance.AddItem(item, slot, SlotContainer.Inventory);
+    }
+
+    [Fact]
+    public void P1_AxesMoveAlongTheFacingTheMouseTurnsBySavedSensitivity()
+    {
+        PlayerController player = Game.Play();
+        ObscuredPrefs.SetFloat("Sensitivity", 1);
+        Vector3 start = player.transform.position;
+        Game.Run("tap GUIMaster LoadSettings", "axis Mouse X 90", "", "axis Mouse X 0");
+        Game.Run("axis Vertical 1", "frames 50", "hold LeftShift", "frames 50", "axis Vertical 0", "axis Horizontal 1", "frames 50");
+        Vector3 moved = player.transform.position - start;
+        Assert.Equal(1.5f + 3.5f, moved.x, 0.01f);
+        Assert.Equal(-0.98f, moved.z, 0.01f);
+    }
+
+    [Fact]
+    public void P2_SpaceJumpsOnlyWhenGroundedAndAnEarlyReleaseCutsTheJump()
+    {
+        PlayerController player = Game.Play();
+        Rigidbody body = player.GetComponent<Rigidbody>();
+        Game.Run("hold Space", "", "release Space", "");
+        Assert.Equal(0, body.velocity.y);
+        Game.Run("send \"My Player\" OnCollisionStay Ground", "hold Space", "");
+        Assert.Equal(player.maxJumpHeight, body.velocity.y);
+        Game.Run("release Space", "");
+        Assert.Equal(player.minJumpHeight, body.velocity.y);
+    }
+
+    [Fact]
+    public void P3_TabSwapsCamerasArmsAndBody()
+    {
+        PlayerController player = Game.Play();
+        Game.Run("key Tab");
+        Assert.Equal(PlayerController.ViewMode.TPS, player.viewMode);
+        Assert.Equal(new[] { false, true, false, true }, new[] { Active(Fps + "FPSCamera"), Active("My Player/CameraController/TPSCameraHolder"), Active(Fps + "FPSController/FpsArmsArmature"), Active("My Player/TPSController/TPSControllerChild") });
+        Game.Run("key Tab");
+        Assert.Equal(new[] { true, false, true, false }, new[] { Active(Fps + "FPSCamera"), Active("My Player/CameraController/TPSCameraHolder"), Active(Fps + "FPSController/FpsArmsArmature"), Active("My Player/TPSController/TPSControllerChild") });
+    }
+
+    [Fact]
+    public void P4_HungerDrainsThenHurtsAndBothAreKeptForTheNextSession()
+    {
+        PlayerController player = Game.Play();
+        Assert.Equal("100", Game.Text("GUIMaster/HealthText"));
+        Assert.Equal(100, player.hunger, 1f);
+        Game.Run("key H", "frames 1000");
+        Assert.Equal(new[] { "80", "0" }, new[] { Game.Text("GUIMaster/HealthText"), Game.Text("GUIMaster/HungerText") });
+        Game.Run("frames 210");
+        Assert.Equal(76, player.health);
+        Game.Run("cut", "frames 3", "tap MainMenu OnCreateTapped", "frames 5");
+        Assert.Equal(new[] { 76f, 0f }, new[] { PlayerController.Instance.health, PlayerController.Instance.hunger });
+    }
+
+    [Fact]
+    public void P5_TheInventoryKeyFreesTheCursorAndStopsThePlayer()
+    {
+        PlayerController player = Game.Play();
+        Vector3 start = player.transform.position;
+        Game.Run("key I", "axis Vertical 1", "frames 20");
+        Assert.True(Inventory.Instance.IsOpen);
+        Assert.False(Active("InventoryCanvas/LootingText"));
+        Assert.Equal(CursorLockMode.None, Cursor.lockState);
+        Assert.Equal(start, player.transform.position);
+        Game.Run("axis Vertical 0", "key I");
+        Assert.False(Inventory.Instance.IsOpen);
+        Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
+    }
+
+    [Fact]
+    public void P6_FRaisesFistsOrAimsGScopesToTheAimPositionUGestures()
+    {
+        PlayerController player = Game.Play();
+        Animator arms = Game.Get<Animator>(Fps + "FPSController");
+        Game.Run("key F", "key U", "frames 20");
+        Assert.Equal(1, arms.GetLayerWeight(1));
+        Assert.Contains("Gesture", arms.triggers);
+        player.Equip("Rifle");
+        Game.Run("key F", "key G", "frames 50");
+        Assert.True(player.IsAiming);
+        Assert.True(Vector3.Distance(player.EquippedWeapon.aimPosition, arms.transform.localPosition) < 0.01f);
+    }
+
+    [Fact]
+    public void P7_EPicksUpWhatIsLookedAtUnlessTheInventoryIsFull()
+    {
+        Game.Play();
+        Transform food = InFront("Food", 1);
+        Game.Run("");
+        Assert.Equal("Press grab to pick up the Food", Game.Text("GUIMaster/InteractiveText"));
+        Game.Run("key E", "");
+        Assert.True(food == null);
+        Assert.Equal("Food", Game.Items("inv", 2)[1]);
+        for (int i = 2; i < Inventory.MaxSlots; i++)
+        {
+            Add("Knife");
+        }
+        food = InFront("Food", 1);
+        Game.Run("", "key E", "");
+        Assert.False(food == null);
+    }
+
+    [Fact]
+    public void P8_ELootsTheBodyLookedAt()
+    {
+        Game.Play();
+        Game.Run("key H", "key H", "key H", "key H", "key H", "frames 520");
+        PlayerLoots body = InFront("DeadBody(Clone)", 1).GetComponent<PlayerLoots>();
+        Game.Run("");
+        Assert.Equal("Press grab to loot the body", Game.Text("GUIMaster/InteractiveText"));
+        Game.Run("key E");
+        Assert.Equal("Hammer", Game.Items("loot", 1)[0]);
+        Assert.Empty(body.Items);
+        Assert.Equal(new[] { true, false }, new[] { Active("InventoryCanvas/LootingText"), Active("InventoryCanvas/CraftingText") });
+    }
+
+    [Fact]
+    public void P9_AMeleeClickOncePerAttackTimeHitsAPlayerABuildingAndAResource()
+    {
+        PlayerController player = Game.Play();
+        Game.Run("player Bob", "drag inv/0 eq/5", "frames 50");
+        player.transform.position = new Vector3(0, 0, -1);
+        Game.Run("axis Mouse Y -29", "", "axis Mouse Y 0", "key Mouse0", "");
+        Assert.NotNull(GameObject.Find("Blood(Clone)"));
+        Assert.Contains("GotHit", Game.Get<Animator>("Bob/TPSController").triggers);
+
+        PhotonCloudBuilding wall = PhotonNetwork.Instantiate("Wall", Vector3.zero, Quaternion.identity, 0).GetComponent<PhotonCloudBuilding>();
+        InFront("Wall(Clone)", 1.2f);
+        Game.Run("key Mouse0", "");
+        Assert.Equal(100, wall.health);
+        Game.Run("frames 110", "key Mouse0", "");
+        Assert.Equal(100 - player.punchHitDamage, wall.health);
+        Assert.NotNull(GameObject.Find("Decal(Clone)"));
+        Assert.Equal("Impact", player.myAudioSource.lastPlayed.name);
+
+        InFront("Gathering/Tree", 0.6f);
+        Game.Run("frames 110", "key Mouse0", "");
+        Assert.Equal("Woodx5", Game.Items("inv", 1)[0]);
+    }
+
+    [Fact]
+    public void P10_HoldingFireWhileAimingSpendsAndSavesOneRoundAShot()
+    {
+        PlayerController player = Game.Play();
+        player.Equip("Rifle");
+        Game.Run("key F", "hold Mouse0", "frames 50");
+        Ammo ammo = player.EquippedWeapon.ammo;
+        Assert.InRange(ammo.currentAmmo, 1, 29);
+        Assert.Equal(30 - ammo.currentAmmo, player.myAudioSource.playCount);
+        Assert.Equal("0\n0\n" + ammo.currentAmmo + "\n", ObscuredPrefs.GetString("Ammo").Replace("\r", ""));
+        ammo.currentAmmo = 0;
+        Game.Run("");
+        Assert.Equal("RifleOutOfAmmo", player.myAudioSource.lastPlayed.name);
+    }
+
+    [Fact]
+    public void P11_RFillsTheMagazineFromAmmoStacksAndSavesBoth()
+    {
+        PlayerController player = Game.Play();
+        player.Equip("Rifle");
+        player.EquippedWeapon.ammo.currentAmmo = 0;
+        Game.Run("key R");
+        Assert.Equal("RifleOutOfAmmo", player.myAudioSource.lastPlayed.name);
+        Add("Ammo", 20);
+        Add("Ammo", 40, 3);
+        Game.Run("key R");
+        Assert.Equal(30, player.EquippedWeapon.ammo.currentAmmo);
+        Assert.Equal(new[] { "Hammer", "", "", "Ammox30" }, Game.Items("inv", 4));
+        Assert.Equal("RifleReload", player.myAudioSource.lastPlayed.name);
+        Assert.Equal("0\nHammer\n0\n0\n3\nAmmo\n30\n0\n", ObscuredPrefs.GetString("InventoryItems").Replace("\r", ""));
+        Assert.Equal("0\n0\n30\n", ObscuredPrefs.GetString("Ammo").Replace("\r", ""));
+    }
+
+    [Fact]
+    public void P12_ArmorAbsorbsDamageFirstAndHealthAtZeroKills()
+    {
+        PlayerController player = Game.Play();
+        Add("Jacket");
+        Game.Run("drag inv/1 eq/2", "key H");
+        Assert.Equal(100, player.health);
+        Game.Run("key H");
+        Assert.Equal(80, player.health);
+        Game.Run("key H", "key H", "key H", "key H", "");
+        Assert.True(player == null);
+        Assert.NotNull(GameObject.Find("DeadBody(Clone)"));
+    }
+
+    [Fact]
+    public void P13_AnotherPlayersNameShowsWhileItIsNear()
+    {
+        Game.Play();
+        Game.Run("player Bob", "");
+        Text name = Game.Get<Text>("Bob/PlayerText");
+        Game.Run("send \"My Player\" OnTriggerExit Bob");
+        Assert.False(name.enabled);
+        Game.Run("send \"My Player\" OnTriggerEnter Bob");
+        Assert.True(name.enabled);
+        Assert.Equal("Bob", name.text);
+    }
+
+    [Fact]
+    public void P14_AFootstepPlaysASoundOfTheSurfaceLastTouched()
+    {
+        PlayerController player = Game.Play();
+        Game.Run("send \"My Player\" OnCollisionEnter Ground", "send \"My Player\" PlayFootStepSound 1");
+        Assert.Equal("GroundStepLeft", player.myAudioSource.lastPlayed.name);
+    }
+}
