@@ -450,7 +450,7 @@ namespace UnityEngine
                 }
                 return list;
             }
-            if (value.GetType().IsSerializable)
+            if (value.GetType().IsDefined(typeof(SerializableAttribute), false))
             {
                 object copy = Activator.CreateInstance(value.GetType(), true);
                 CopyFields(value, copy, map);
