@@ -237,8 +237,6 @@ public static class Scenes
         menu.serverPasswordInputField = Add<InputField>("PasswordField", create);
         menu.playersCountInputField = Add<InputField>("PlayersCountField", create);
         menu.playersCountSlider = Add<Slider>("PlayersSlider", create);
-        menu.playersCountSlider.minValue = 2;
-        menu.playersCountSlider.maxValue = 20;
         menu.playersCountSlider.value = 10;
         menu.playersCountSlider.onValueChanged.AddListener(value => menu.OnPlayersCountValueChanged((int)value));
         menu.instuctionsPanel = Ui("InstructionsPanel", root);

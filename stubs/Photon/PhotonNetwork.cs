@@ -9,16 +9,8 @@ using UnityEngine;
 
 public static class PhotonNetwork
 {
-    private class NetworkObject
-    {
-        public GameObject gameObject;
-        public PhotonPlayer owner;
-    }
-
     private static readonly List<Room> rooms = new List<Room>();
-    private static readonly List<NetworkObject> networkObjects = new List<NetworkObject>();
     private static int lastActorID = 1;
-    private static int generation;
 
     public static bool autoJoinLobby = true;
     public static bool automaticallySyncScene;
@@ -374,16 +366,13 @@ public static class PhotonNetwork
             return null;
         }
 
-        GameObject copy = EngineHost.Instantiate(prefab, position, rotation, created =>
+        return EngineHost.Instantiate(prefab, position, rotation, created =>
         {
             foreach (PhotonView view in created.GetComponentsInChildren<PhotonView>(true))
             {
                 view.SetInstantiated(owner, data);
             }
         });
-
-        networkObjects.Add(new NetworkObject { gameObject = copy, owner = owner });
-        return copy;
     }
 
     /// <summary>
@@ -391,17 +380,11 @@ public static class PhotonNetwork
     /// </summary>
     public static void DestroyPlayerObjects(PhotonPlayer targetPlayer)
     {
-        for (int i = networkObjects.Count - 1; i >= 0; i--)
+        foreach (PhotonView view in Object.FindObjectsOfType<PhotonView>())
         {
-            NetworkObject networkObject = networkObjects[i];
-            if (networkObject.gameObject == null)
+            if (view.isRuntimeInstantiated && view.owner == targetPlayer)
             {
-                networkObjects.RemoveAt(i);
-            }
-            else if (networkObject.owner == targetPlayer)
-            {
-                Object.Destroy(networkObject.gameObject);
-                networkObjects.RemoveAt(i);
+                Object.Destroy(view.gameObject);
             }
         }
     }
@@ -421,7 +404,6 @@ public static class PhotonNetwork
     /// </summary>
     public static void Reset()
     {
-        generation++;
         autoJoinLobby = true;
         automaticallySyncScene = false;
         CloudRegion = null;
@@ -429,7 +411,6 @@ public static class PhotonNetwork
         insideLobby = false;
         room = null;
         rooms.Clear();
-        networkObjects.Clear();
         lastActorID = 1;
         player = new PhotonPlayer(true, 1, "");
         PhotonView.ResetViews();
@@ -441,13 +422,8 @@ public static class PhotonNetwork
     /// </summary>
     private static void Send(System.Action<Photon.PunBehaviour> callback)
     {
-        int sentGeneration = generation;
         EngineHost.Queue(() =>
         {
-            if (sentGeneration != generation)
-            {
-                return;
-            }
             foreach (Photon.PunBehaviour behaviour in Object.FindObjectsOfType<Photon.PunBehaviour>())
             {
                 if (behaviour != null)

@@ -115,11 +115,10 @@ public class PhotonView : UnityEngine.MonoBehaviour
         }
 
         List<KeyValuePair<UnityEngine.MonoBehaviour, MethodInfo>> calls = new List<KeyValuePair<UnityEngine.MonoBehaviour, MethodInfo>>();
-        bool nameFound = false;
 
         foreach (UnityEngine.MonoBehaviour script in GetComponents<UnityEngine.MonoBehaviour>())
         {
-            MethodInfo method = FindRpcMethod(script.GetType(), methodName, parameters, ref nameFound);
+            MethodInfo method = FindRpcMethod(script.GetType(), methodName, parameters);
             if (method != null)
             {
                 calls.Add(new KeyValuePair<UnityEngine.MonoBehaviour, MethodInfo>(script, method));
@@ -128,14 +127,7 @@ public class PhotonView : UnityEngine.MonoBehaviour
 
         if (calls.Count == 0)
         {
-            if (nameFound)
-            {
-                Debug.LogError("PhotonView " + viewID + ": RPC " + methodName + " has no [PunRPC] method taking (" + ArgumentTypes(parameters) + ") on " + gameObject.name);
-            }
-            else
-            {
-                Debug.LogError("PhotonView " + viewID + ": no [PunRPC] method " + methodName + " on " + gameObject.name);
-            }
+            Debug.LogError("PhotonView " + viewID + ": no [PunRPC] method " + methodName + " taking these " + parameters.Length + " arguments on " + gameObject.name);
             return;
         }
 
@@ -152,7 +144,7 @@ public class PhotonView : UnityEngine.MonoBehaviour
         }
     }
 
-    private static MethodInfo FindRpcMethod(System.Type type, string methodName, object[] parameters, ref bool nameFound)
+    private static MethodInfo FindRpcMethod(System.Type type, string methodName, object[] parameters)
     {
         BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
@@ -160,14 +152,7 @@ public class PhotonView : UnityEngine.MonoBehaviour
         {
             foreach (MethodInfo method in current.GetMethods(flags))
             {
-                if (method.Name != methodName || !method.IsDefined(typeof(PunRPC), true))
-                {
-                    continue;
-                }
-
-                nameFound = true;
-
-                if (ArgumentsFit(method.GetParameters(), parameters))
+                if (method.Name == methodName && method.IsDefined(typeof(PunRPC), true) && ArgumentsFit(method.GetParameters(), parameters))
                 {
                     return method;
                 }
@@ -201,16 +186,6 @@ public class PhotonView : UnityEngine.MonoBehaviour
         }
 
         return true;
-    }
-
-    private static string ArgumentTypes(object[] parameters)
-    {
-        string[] names = new string[parameters.Length];
-        for (int i = 0; i < parameters.Length; i++)
-        {
-            names[i] = parameters[i] == null ? "null" : parameters[i].GetType().Name;
-        }
-        return string.Join(", ", names);
     }
 
     /// <summary>

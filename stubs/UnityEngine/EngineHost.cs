@@ -352,10 +352,10 @@ namespace UnityEngine
 
         public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation, Action<GameObject> beforeAwake)
         {
-            return Clone(original, position, rotation, null, beforeAwake);
+            return Clone(original, position, rotation, beforeAwake);
         }
 
-        internal static T Clone<T>(T original, Vector3? position, Quaternion? rotation, Transform parent, Action<GameObject> beforeAwake) where T : Object
+        internal static T Clone<T>(T original, Vector3? position, Quaternion? rotation, Action<GameObject> beforeAwake) where T : Object
         {
             if (!(original is GameObject) && !(original is Component))
                 return original;
@@ -371,7 +371,6 @@ namespace UnityEngine
                         CopyFields(pair.Key, pair.Value, map);
                 }
                 copy.name = source.name + "(Clone)";
-                copy.transform.SetParent(parent, false);
                 if (position.HasValue)
                 {
                     copy.transform.position = position.Value;
@@ -380,8 +379,7 @@ namespace UnityEngine
             });
             if (beforeAwake != null)
                 beforeAwake(copy);
-            if (copy.transform.parent == null || copy.transform.parent.gameObject.activeInHierarchy)
-                AwakeTree(copy);
+            AwakeTree(copy);
             return (T)map[original];
         }
 
@@ -416,7 +414,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    bool serialized = (f.IsPublic && !f.IsNotSerialized) || f.IsDefined(typeof(SerializeField), false);
+                    bool serialized = (f.IsPublic && !f.IsDefined(typeof(NonSerializedAttribute), false)) || f.IsDefined(typeof(SerializeField), false);
                     if (serialized && !f.IsInitOnly)
                         f.SetValue(target, CopyValue(f.GetValue(source), map));
                 }

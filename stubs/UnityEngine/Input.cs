@@ -123,7 +123,6 @@ namespace UnityEngine
     {
         public static float time;
         public static float deltaTime = 0.02f;
-        public static float fixedDeltaTime = 0.02f;
     }
 
     public static class Screen
@@ -142,11 +141,6 @@ namespace UnityEngine
         public static void Log(object message)
         {
             Console.WriteLine(message);
-        }
-
-        public static void LogWarning(object message)
-        {
-            Console.WriteLine("Warning: " + message);
         }
 
         public static void LogError(object message)

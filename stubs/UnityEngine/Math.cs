@@ -15,8 +15,6 @@ namespace UnityEngine
             this.y = y;
         }
 
-        public static Vector2 zero { get { return new Vector2(0, 0); } }
-
         public static implicit operator Vector3(Vector2 v)
         {
             return new Vector3(v.x, v.y, 0);
@@ -231,11 +229,8 @@ namespace UnityEngine
 
         public static float Abs(float f) { return Math.Abs(f); }
         public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
-        public static float Min(float a, float b) { return Math.Min(a, b); }
-        public static float Max(float a, float b) { return Math.Max(a, b); }
         public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
         public static float Clamp01(float v) { return Clamp(v, 0, 1); }
-        public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 
         public static float Repeat(float t, float length)
         {
@@ -264,11 +259,6 @@ namespace UnityEngine
         {
             return min + (float)random.NextDouble() * (max - min);
         }
-
-        public static void InitState(int seed)
-        {
-            random = new System.Random(seed);
-        }
     }
 
     public struct Color
@@ -287,7 +277,6 @@ namespace UnityEngine
         }
 
         public static Color white { get { return new Color(1, 1, 1); } }
-        public static Color black { get { return new Color(0, 0, 0); } }
         public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f); } }
         public static Color red { get { return new Color(1, 0, 0); } }
         public static Color green { get { return new Color(0, 1, 0); } }

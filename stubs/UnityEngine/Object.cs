@@ -59,17 +59,12 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object
         {
-            return EngineHost.Clone(original, null, null, null, null);
+            return EngineHost.Clone(original, null, null, null);
         }
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            return EngineHost.Clone(original, position, rotation, null, null);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return EngineHost.Clone(original, null, null, parent, null);
+            return EngineHost.Clone(original, position, rotation, null);
         }
 
         public static void Destroy(Object obj)
@@ -170,11 +165,6 @@ namespace UnityEngine
             activeSelf_ = value;
             if (!was && activeInHierarchy)
                 EngineHost.AwakeTree(this);
-        }
-
-        public bool CompareTag(string tag)
-        {
-            return this.tag == tag;
         }
 
         public Component AddComponent(Type type)
@@ -290,11 +280,6 @@ namespace UnityEngine
             get { return destroyed || gameObject.destroyed; }
         }
 
-        public bool CompareTag(string tag)
-        {
-            return gameObject.tag == tag;
-        }
-
         public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
         public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
@@ -326,12 +311,6 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             return EngineHost.StartCoroutine(this, routine);
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null)
-                routine.done = true;
         }
 
         public void StopAllCoroutines()
@@ -371,7 +350,6 @@ namespace UnityEngine
 
         public Vector3 localPosition;
         public Quaternion localRotation = Quaternion.identity;
-        public Vector3 localScale = Vector3.one;
 
         public Transform parent
         {
@@ -405,12 +383,6 @@ namespace UnityEngine
         {
             get { return rotation.eulerAngles; }
             set { rotation = Quaternion.Euler(value); }
-        }
-
-        public Vector3 localEulerAngles
-        {
-            get { return localRotation.eulerAngles; }
-            set { localRotation = Quaternion.Euler(value); }
         }
 
         public Vector3 forward
@@ -503,16 +475,6 @@ namespace UnityEngine
         public Vector3 TransformPoint(Vector3 point)
         {
             return position + rotation * point;
-        }
-
-        public Vector3 TransformDirection(Vector3 direction)
-        {
-            return rotation * direction;
-        }
-
-        public void Translate(Vector3 translation)
-        {
-            position += translation;
         }
 
         public IEnumerator GetEnumerator()

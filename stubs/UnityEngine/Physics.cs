@@ -60,14 +60,12 @@ namespace UnityEngine
     public class Collider : Behaviour
     {
         public float radius = 0.5f;
-        public bool isTrigger;
     }
 
     public class Rigidbody : Component
     {
         public Vector3 velocity;
         public bool isKinematic;
-        public bool useGravity = true;
 
         public void MovePosition(Vector3 position)
         {

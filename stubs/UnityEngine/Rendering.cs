@@ -81,8 +81,6 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
-
         public AudioClip lastPlayed { get; private set; }
         public int playCount { get; private set; }
 

@@ -9,25 +9,7 @@ namespace UnityEngine.Assertions
 
 namespace UnityEngine.Events
 {
-    public delegate void UnityAction();
-
     public delegate void UnityAction<T0>(T0 arg0);
-
-    [System.Serializable]
-    public class UnityEvent
-    {
-        readonly List<UnityAction> listeners = new List<UnityAction>();
-
-        public void AddListener(UnityAction call) { listeners.Add(call); }
-
-        public void Invoke()
-        {
-            foreach (UnityAction call in listeners.ToArray())
-            {
-                call();
-            }
-        }
-    }
 
     [System.Serializable]
     public class UnityEvent<T0>
@@ -74,7 +56,6 @@ namespace UnityEngine.UI
 
     public class Button : Selectable
     {
-        public UnityEvent onClick = new UnityEvent();
     }
 
     public class InputField : Selectable
@@ -84,8 +65,6 @@ namespace UnityEngine.UI
 
     public class Slider : Selectable
     {
-        public float minValue;
-        public float maxValue = 1;
         public float value;
         public UnityEvent<float> onValueChanged = new UnityEvent<float>();
     }
@@ -98,9 +77,6 @@ namespace UnityEngine.UI
 
     public class CanvasGroup : Component
     {
-        public float alpha = 1;
-        public bool interactable = true;
-        public bool blocksRaycasts = true;
     }
 }
 
