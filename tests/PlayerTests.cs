@@ -106,9 +106,12 @@ public class PlayerTests
         Assert.Equal(1, arms.GetLayerWeight(1));
         Assert.Contains("Gesture", arms.triggers);
         player.Equip("Rifle");
+        Vector3 rest = arms.transform.localPosition;
         Game.Run("key F", "key G", "frames 50");
         Assert.True(player.IsAiming);
         Assert.True(Vector3.Distance(player.EquippedWeapon.aimPosition, arms.transform.localPosition) < 0.01f);
+        Game.Run("key G", "frames 50");
+        Assert.True(Vector3.Distance(rest, arms.transform.localPosition) < 0.01f);
     }
 
     [Fact]
