@@ -141,7 +141,8 @@ public static class Scenes
 
     static void BuildPlayer()
     {
-        GameObject player = Networked("Player", 0.5f, "Player", 0);
+        GameObject player = Networked("Player", 1f, "Player", 0);
+        player.GetComponent<Collider>().center = new Vector3(0, 1, 0);
         player.AddComponent<Rigidbody>();
         player.AddComponent<AudioListener>();
         player.AddComponent<PhotonVoiceRecorder>().enabled = false;

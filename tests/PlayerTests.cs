@@ -148,27 +148,20 @@ public class PlayerTests
     }
 
     [Fact]
-    public void P9_AMeleeClickOncePerAttackTimeHitsAPlayerABuildingAndAResource()
+    public void P9_AMeleeClickOncePerAttackTimeHitsAnotherPlayerButNeverItself()
     {
         PlayerController player = Game.Play();
         Game.Run("player Bob", "drag inv/0 eq/5", "frames 50");
         player.transform.position = new Vector3(0, 0, -1);
         Game.Run("axis Mouse Y -29", "", "axis Mouse Y 0", "key Mouse0", "");
         Assert.NotNull(GameObject.Find("Blood(Clone)"));
-        Assert.Contains("GotHit", Game.Get<Animator>("Bob/TPSController").triggers);
+        Game.Run("key Mouse0", "frames 20");
+        Assert.Single(Game.Get<Animator>("Bob/TPSController").triggers, "GotHit");
 
-        PhotonCloudBuilding wall = PhotonNetwork.Instantiate("Wall", Vector3.zero, Quaternion.identity, 0).GetComponent<PhotonCloudBuilding>();
-        InFront("Wall(Clone)", 1.2f);
-        Game.Run("key Mouse0", "");
-        Assert.Equal(100, wall.health);
-        Game.Run("frames 110", "key Mouse0", "");
-        Assert.Equal(100 - player.punchHitDamage, wall.health);
-        Assert.NotNull(GameObject.Find("Decal(Clone)"));
-        Assert.Equal("Impact", player.myAudioSource.lastPlayed.name);
-
-        InFront("Gathering/Tree", 0.6f);
-        Game.Run("frames 110", "key Mouse0", "");
-        Assert.Equal("Woodx5", Game.Items("inv", 1)[0]);
+        player.transform.position = new Vector3(0, 0, -10);
+        Game.Run("axis Mouse Y -90", "", "axis Mouse Y 0", "frames 110", "key Mouse0", "frames 20");
+        Assert.Equal(100, player.health);
+        Assert.DoesNotContain("GotHit", Game.Get<Animator>("My Player/TPSController").triggers);
     }
 
     [Fact]

@@ -1,5 +1,5 @@
-// Stand-in for the engine's physics (UnityEngine): plain. Colliders are spheres around their
-// transform for raycasts; rigidbodies move where they are told, with no simulation.
+// Stand-in for the engine's physics (UnityEngine): plain. Colliders are spheres around a point of
+// their transform for raycasts, and a ray that starts inside one passes it; rigidbodies move where they are told, with no simulation.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -24,7 +24,7 @@ namespace UnityEngine
             {
                 if (!collider.enabled || (layerMask & (1 << collider.gameObject.layer)) == 0)
                     continue;
-                Vector3 center = collider.transform.position;
+                Vector3 center = collider.transform.TransformPoint(collider.center);
                 Vector3 oc = origin - center;
                 float c = oc.sqrMagnitude - collider.radius * collider.radius;
                 if (c <= 0)
@@ -60,6 +60,7 @@ namespace UnityEngine
     public class Collider : Behaviour
     {
         public float radius = 0.5f;
+        public Vector3 center;
     }
 
     public class Rigidbody : Component
