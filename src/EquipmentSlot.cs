@@ -27,11 +27,6 @@ public class EquipmentSlot : Slot
     /// </summary>
     public void Equip(ItemData data)
     {
-        if (data == null)
-        {
-            return;
-        }
-
         Item item = data.Item;
 
         switch (item.type)

@@ -13,10 +13,15 @@ public static class Game
         EngineHost.Step(2);
     }
 
+    public static void Create()
+    {
+        Run("type MainMenu/CreateServerPanel/NameField Test", "tap MainMenu OnCreateTapped");
+    }
+
     public static PlayerController Play()
     {
         Menu();
-        Run("type MainMenu/CreateServerPanel/NameField Test", "tap MainMenu OnCreateTapped");
+        Create();
         EngineHost.Step(5);
         return PlayerController.Instance;
     }
@@ -37,6 +42,22 @@ public static class Game
     public static string Text(string path)
     {
         return Get<UnityEngine.UI.Text>(path).text;
+    }
+
+    public static bool Shown(string path)
+    {
+        return Scenes.Find(path).gameObject.activeSelf;
+    }
+
+    // Puts a database item into slot N of inv, eq, qa or loot; slot -1 is the first free inventory slot.
+    public static void Put(string container, int slot, string name, int stack = 0)
+    {
+        Item item = ItemDatabase.Instance.GetItemByName(name);
+        item.stack = stack;
+        if (slot < 0)
+            Inventory.Instance.AddItem(item);
+        else
+            Inventory.Instance.AddItem(item, slot, container == "inv" ? SlotContainer.Inventory : container == "eq" ? SlotContainer.Equipment : container == "qa" ? SlotContainer.QuickAccess : SlotContainer.Looting);
     }
 
     public static List<string> Items(string container, int count)

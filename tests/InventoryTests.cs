@@ -9,14 +9,6 @@ public class InventoryTests
 {
     const string Crafting = "InventoryCanvas/CraftingText/CraftingPanel/";
 
-    static void Put(string container, int slot, string name, int stack = 0)
-    {
-        Item item = ItemDatabase.Instance.GetItemByName(name);
-        item.stack = stack;
-        SlotContainer kind = container == "inv" ? SlotContainer.Inventory : container == "eq" ? SlotContainer.Equipment : container == "qa" ? SlotContainer.QuickAccess : SlotContainer.Looting;
-        Inventory.Instance.AddItem(item, slot, kind);
-    }
-
     static PlayerController Restart()
     {
         string file = Path.Combine(Path.GetTempPath(), "InventoryTests.prefs");
@@ -25,7 +17,8 @@ public class InventoryTests
         PlayerPrefs.Save();
         Game.Menu();
         PlayerPrefs.UseFile(file);
-        Game.Run("type MainMenu/CreateServerPanel/NameField Test", "tap MainMenu OnCreateTapped", "frames 5");
+        Game.Create();
+        Game.Run("frames 5");
         return PlayerController.Instance;
     }
 
@@ -55,7 +48,7 @@ public class InventoryTests
     public void I2_AStackTopsUpItsNameThenTakesTheFirstEmptySlot()
     {
         Game.Play();
-        Put("inv", 2, "Wood", 45);
+        Game.Put("inv", 2, "Wood", 45);
         Item wood = ItemDatabase.Instance.GetItemByName("Wood");
         wood.stack = 10;
         Inventory.Instance.AddItem(wood);
@@ -67,8 +60,8 @@ public class InventoryTests
     public void I3_I5_EquippedItemsAreHeldAndWornAgainAfterARestart()
     {
         Game.Play();
-        Put("inv", 1, "Jacket");
-        Put("inv", 2, "Knife");
+        Game.Put("inv", 1, "Jacket");
+        Game.Put("inv", 2, "Knife");
         Game.Run("drag inv/0 eq/5", "drag inv/1 eq/2", "drag inv/2 qa/0");
         PlayerController player = Restart();
         Assert.Equal(new[] { "", "", "Jacket", "", "", "Hammer", "" }, Game.Items("eq", 7));
@@ -85,11 +78,11 @@ public class InventoryTests
     public void I4_DragMovesMergesSwapsAndRefuses()
     {
         Game.Play();
-        Put("inv", 1, "Wood", 40);
-        Put("inv", 2, "Wood", 20);
-        Put("inv", 3, "Knife");
+        Game.Put("inv", 1, "Wood", 40);
+        Game.Put("inv", 2, "Wood", 20);
+        Game.Put("inv", 3, "Knife");
         Inventory.Instance.AddLootingItems(1);
-        Put("loot", 0, "Wood", 4);
+        Game.Put("loot", 0, "Wood", 4);
         Game.Run("drag inv/2 inv/1", "drag inv/3 inv/4", "drag inv/4 inv/2", "drag inv/2 inv/12", "drag inv/1 eq/5", "drag loot/0 inv/4");
         Assert.Equal(new[] { "Hammer", "Woodx50", "Knife", "", "Woodx14" }, Game.Items("inv", 5));
         Assert.True(Inventory.Instance.InventorySlots[12].IsEmpty && Inventory.Instance.EquipmentSlots[5].IsEmpty);
@@ -99,9 +92,9 @@ public class InventoryTests
     public void I6_AQuickAccessClickHoldsUsesOrWears()
     {
         PlayerController player = Game.Play();
-        Put("qa", 0, "Knife");
-        Put("qa", 1, "Food");
-        Put("qa", 2, "Jacket");
+        Game.Put("qa", 0, "Knife");
+        Game.Put("qa", 1, "Food");
+        Game.Put("qa", 2, "Jacket");
         Game.Run("click qa/0/#0", "click qa/1/#0", "click qa/2/#0", "");
         Assert.Equal("Knife", player.EquippedWeapon.weaponName);
         Assert.InRange(player.hunger, 125, 130);
@@ -113,10 +106,10 @@ public class InventoryTests
     public void I7_UsedItemsReloadFeedHealAndStayGoneAfterARestart()
     {
         PlayerController player = Game.Play();
-        Put("inv", 1, "Rifle");
-        Put("qa", 0, "Ammo", 30);
-        Put("qa", 1, "Food");
-        Put("qa", 2, "Medicine");
+        Game.Put("inv", 1, "Rifle");
+        Game.Put("qa", 0, "Ammo", 30);
+        Game.Put("qa", 1, "Food");
+        Game.Put("qa", 2, "Medicine");
         Game.Run("drag inv/1 eq/5");
         player.EquippedWeapon.ammo.currentAmmo = 26;
         player.ModifyHealth(50, false);
@@ -133,7 +126,7 @@ public class InventoryTests
     public void I8_DroppingPutsTheModelBeforeThePlayer()
     {
         PlayerController player = Game.Play();
-        Put("inv", 1, "Knife");
+        Game.Put("inv", 1, "Knife");
         Game.Run("tap inv/1/#0 DropItem", "");
         Assert.Equal(player.transform.position + player.transform.forward * 2, GameObject.Find("Knife").transform.position);
         Assert.True(Inventory.Instance.InventorySlots[1].IsEmpty);
@@ -144,16 +137,16 @@ public class InventoryTests
     {
         Game.Play();
         string button = Crafting + "ToolsButton/ToolsScrollView/Viewport/Content/#0/CraftButton";
-        Put("inv", 1, "Wood", 1);
-        Put("inv", 2, "Stone", 3);
+        Game.Put("inv", 1, "Wood", 1);
+        Game.Put("inv", 2, "Stone", 3);
         Game.Run("click " + button);
         Assert.Equal(new[] { "Hammer", "Woodx1", "Stonex3", "" }, Game.Items("inv", 4));
-        Put("inv", 3, "Wood", 5);
+        Game.Put("inv", 3, "Wood", 5);
         Game.Run("click " + button);
         Assert.Equal(new[] { "Hammer", "Hammer", "Stonex2", "Woodx4" }, Game.Items("inv", 4));
         for (int i = 4; i < 12; i++)
         {
-            Put("inv", i, "Knife");
+            Game.Put("inv", i, "Knife");
         }
         Game.Run("click " + button, "tap InventoryCanvas OnWeaponsButtonClicked");
         Assert.Equal("Woodx4", Game.Items("inv", 4)[3]);
@@ -186,7 +179,7 @@ public class InventoryTests
     public void I12_LoadedAmmoIsRestoredAfterARestart()
     {
         Game.Play();
-        Put("inv", 1, "Rifle");
+        Game.Put("inv", 1, "Rifle");
         Game.Run("drag inv/1 eq/5", "key F", "hold Mouse0", "frames 20", "release Mouse0", "");
         int left = PlayerController.Instance.weapons[2].ammo.currentAmmo;
         Assert.InRange(left, 1, 29);
@@ -198,7 +191,7 @@ public class InventoryTests
     {
         PlayerController player = Game.Play();
         PlayerBuilding building = player.GetComponent<PlayerBuilding>();
-        Put("inv", 1, "Wall");
+        Game.Put("inv", 1, "Wall");
         Game.Run("drag inv/1 eq/5", "");
         Assert.Equal(new Vector3(0, 1.6f, 3) + player.transform.position, building.currentBuilding.transform.position);
         Game.Run("drag eq/5 inv/1", "");

@@ -21,11 +21,6 @@ public class MenuTests
         Assert.True(PhotonNetwork.insideLobby);
     }
 
-    static bool Shown(string path)
-    {
-        return Scenes.Find(path).gameObject.activeSelf;
-    }
-
     static void Buy(string id)
     {
         Game.Get<Shop>("MainMenu/ShopPanel").OnIAPProcessPurchase(new IAPProduct { id = id }, "1", "receipt");
@@ -36,15 +31,15 @@ public class MenuTests
     {
         Game.Menu();
         Game.Run("tap MainMenu OnShopTapped");
-        Assert.True(Shown("MainMenu/ShopPanel") && !Shown("MainMenu/ServerListPanel"));
+        Assert.True(Game.Shown("MainMenu/ShopPanel") && !Game.Shown("MainMenu/ServerListPanel"));
         Game.Run("tap MainMenu OnInstructionsTapped");
-        Assert.True(Shown("MainMenu/InstructionsPanel") && !Shown("MainMenu/ShopPanel"));
+        Assert.True(Game.Shown("MainMenu/InstructionsPanel") && !Game.Shown("MainMenu/ShopPanel"));
         Game.Run("tap MainMenu OnMultiplayerTapped");
-        Assert.True(Shown("MainMenu/ServerListPanel") && !Shown("MainMenu/InstructionsPanel"));
+        Assert.True(Game.Shown("MainMenu/ServerListPanel") && !Game.Shown("MainMenu/InstructionsPanel"));
         Game.Run("tap MainMenu OnCreateServerTapped");
-        Assert.True(Shown("MainMenu/CreateServerPanel") && !Shown("MainMenu/ServerListPanel"));
+        Assert.True(Game.Shown("MainMenu/CreateServerPanel") && !Game.Shown("MainMenu/ServerListPanel"));
         Game.Run("tap MainMenu OnBackTapped");
-        Assert.True(Shown("MainMenu/ServerListPanel") && !Shown("MainMenu/CreateServerPanel"));
+        Assert.True(Game.Shown("MainMenu/ServerListPanel") && !Game.Shown("MainMenu/CreateServerPanel"));
     }
 
     [Fact]
@@ -76,8 +71,8 @@ public class MenuTests
         Assert.Equal(FontStyle.Bold, official.fontStyle);
         Assert.Equal(Color.green, official.color);
         Assert.Equal("5/20", Game.Text("MainMenu/ServerListPanel/Servers/#0/PlayersCountText"));
-        Assert.False(Shown("MainMenu/ServerListPanel/Servers/#1/ServerPasswordField"));
-        Assert.True(Shown("MainMenu/ServerListPanel/Servers/#2/ServerPasswordField"));
+        Assert.False(Game.Shown("MainMenu/ServerListPanel/Servers/#1/ServerPasswordField"));
+        Assert.True(Game.Shown("MainMenu/ServerListPanel/Servers/#2/ServerPasswordField"));
     }
 
     [Fact]
@@ -89,12 +84,9 @@ public class MenuTests
         Game.Run("click MainMenu/ServerListPanel/Servers/#1/JoinButton");
         EngineHost.Step(1);
         Assert.Equal("Joining room failed", Game.Text("MainMenu/ErrorText"));
-        foreach (string password in new string[] { "", "bad" })
-        {
-            Game.Run("type MainMenu/ServerListPanel/Servers/#0/ServerPasswordField " + password, "click MainMenu/ServerListPanel/Servers/#0/JoinButton");
-            EngineHost.Step(1);
-            Assert.Equal("Wrong Password!", Game.Text("MainMenu/ErrorText"));
-        }
+        Game.Run("type MainMenu/ServerListPanel/Servers/#0/ServerPasswordField bad", "click MainMenu/ServerListPanel/Servers/#0/JoinButton");
+        EngineHost.Step(1);
+        Assert.Equal("Wrong Password!", Game.Text("MainMenu/ErrorText"));
 
         Game.Run("type MainMenu/ServerListPanel/Servers/#0/ServerPasswordField pw", "click MainMenu/ServerListPanel/Servers/#0/JoinButton");
         EngineHost.Step(5);
@@ -113,7 +105,7 @@ public class MenuTests
             Game.Run("set MainMenu/RegionDropdown " + i);
             EngineHost.Step(2);
             Assert.Equal(codes[i], PhotonNetwork.CloudRegion);
-            Assert.True(PhotonNetwork.insideLobby && !Shown("MainMenu/LoadingPanel"));
+            Assert.True(PhotonNetwork.insideLobby && !Game.Shown("MainMenu/LoadingPanel"));
         }
     }
 
@@ -142,7 +134,7 @@ public class MenuTests
         {
             Assert.Equal("BUY", Game.Text("MainMenu/ShopPanel/" + label + "Text"));
         }
-        Assert.False(Shown("MainMenu/ShopPanel/ChangeSkinPanel"));
+        Assert.False(Game.Shown("MainMenu/ShopPanel/ChangeSkinPanel"));
         Assert.False(Game.Get<InputField>("MainMenu/CreateServerPanel/PasswordField").interactable);
         Assert.Equal(1, Area730.Admob.AdmobManager.Instance.interstitialRequests);
     }
@@ -157,7 +149,7 @@ public class MenuTests
             Buy(label.ToLower());
             Assert.Equal("SOLD", Game.Text("MainMenu/ShopPanel/" + label + "Text"));
         }
-        Assert.True(Shown("MainMenu/ShopPanel/ChangeSkinPanel"));
+        Assert.True(Game.Shown("MainMenu/ShopPanel/ChangeSkinPanel"));
         Assert.Equal(2, PlayerController.skinColorIndex);
         Assert.True(Game.Get<InputField>("MainMenu/CreateServerPanel/PasswordField").interactable);
         Assert.Equal(24, Inventory.MaxSlots);

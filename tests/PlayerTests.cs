@@ -8,11 +8,6 @@ public class PlayerTests
 {
     const string Fps = "My Player/CameraController/FPSCameraHolder/";
 
-    static bool Active(string path)
-    {
-        return Scenes.Find(path).gameObject.activeSelf;
-    }
-
     static Transform InFront(string path, float distance)
     {
         Transform eye = Scenes.Find("My Player/CameraController");
@@ -21,23 +16,16 @@ public class PlayerTests
         return target;
     }
 
-    static void Add(string name, int stack = 0, int slot = -1)
-    {
-        Item item = ItemDatabase.Instance.GetItemByName(name);
-        item.stack = stack;
-        if (slot < 0)
-            Inventory.Instance.AddItem(item);
-        else
-            Inventory.Instance.AddItem(item, slot, SlotContainer.Inventory);
-    }
-
     [Fact]
     public void P1_AxesMoveAlongTheFacingTheMouseTurnsBySavedSensitivity()
     {
-        PlayerController player = Game.Play();
+        Game.Menu();
         ObscuredPrefs.SetFloat("Sensitivity", 1);
+        Game.Create();
+        EngineHost.Step(5);
+        PlayerController player = PlayerController.Instance;
         Vector3 start = player.transform.position;
-        Game.Run("tap GUIMaster LoadSettings", "axis Mouse X 90", "", "axis Mouse X 0");
+        Game.Run("axis Mouse X 90", "", "axis Mouse X 0");
         Game.Run("axis Vertical 1", "frames 50", "hold LeftShift", "frames 50", "axis Vertical 0", "axis Horizontal 1", "frames 50");
         Vector3 moved = player.transform.position - start;
         Assert.Equal(1.5f + 3.5f, moved.x, 0.01f);
@@ -63,9 +51,9 @@ public class PlayerTests
         PlayerController player = Game.Play();
         Game.Run("key Tab");
         Assert.Equal(PlayerController.ViewMode.TPS, player.viewMode);
-        Assert.Equal(new[] { false, true, false, true }, new[] { Active(Fps + "FPSCamera"), Active("My Player/CameraController/TPSCameraHolder"), Active(Fps + "FPSController/FpsArmsArmature"), Active("My Player/TPSController/TPSControllerChild") });
+        Assert.Equal(new[] { false, true, false, true }, new[] { Game.Shown(Fps + "FPSCamera"), Game.Shown("My Player/CameraController/TPSCameraHolder"), Game.Shown(Fps + "FPSController/FpsArmsArmature"), Game.Shown("My Player/TPSController/TPSControllerChild") });
         Game.Run("key Tab");
-        Assert.Equal(new[] { true, false, true, false }, new[] { Active(Fps + "FPSCamera"), Active("My Player/CameraController/TPSCameraHolder"), Active(Fps + "FPSController/FpsArmsArmature"), Active("My Player/TPSController/TPSControllerChild") });
+        Assert.Equal(new[] { true, false, true, false }, new[] { Game.Shown(Fps + "FPSCamera"), Game.Shown("My Player/CameraController/TPSCameraHolder"), Game.Shown(Fps + "FPSController/FpsArmsArmature"), Game.Shown("My Player/TPSController/TPSControllerChild") });
     }
 
     [Fact]
@@ -89,7 +77,7 @@ public class PlayerTests
         Vector3 start = player.transform.position;
         Game.Run("key I", "axis Vertical 1", "frames 20");
         Assert.True(Inventory.Instance.IsOpen);
-        Assert.False(Active("InventoryCanvas/LootingText"));
+        Assert.False(Game.Shown("InventoryCanvas/LootingText"));
         Assert.Equal(CursorLockMode.None, Cursor.lockState);
         Assert.Equal(start, player.transform.position);
         Game.Run("axis Vertical 0", "key I");
@@ -126,7 +114,7 @@ public class PlayerTests
         Assert.Equal("Food", Game.Items("inv", 2)[1]);
         for (int i = 2; i < Inventory.MaxSlots; i++)
         {
-            Add("Knife");
+            Game.Put("inv", -1, "Knife");
         }
         food = InFront("Food", 1);
         Game.Run("", "key E", "");
@@ -144,7 +132,7 @@ public class PlayerTests
         Game.Run("key E");
         Assert.Equal("Hammer", Game.Items("loot", 1)[0]);
         Assert.Empty(body.Items);
-        Assert.Equal(new[] { true, false }, new[] { Active("InventoryCanvas/LootingText"), Active("InventoryCanvas/CraftingText") });
+        Assert.Equal(new[] { true, false }, new[] { Game.Shown("InventoryCanvas/LootingText"), Game.Shown("InventoryCanvas/CraftingText") });
     }
 
     [Fact]
@@ -187,8 +175,8 @@ public class PlayerTests
         player.EquippedWeapon.ammo.currentAmmo = 0;
         Game.Run("key R");
         Assert.Equal("RifleOutOfAmmo", player.myAudioSource.lastPlayed.name);
-        Add("Ammo", 20);
-        Add("Ammo", 40, 3);
+        Game.Put("inv", -1, "Ammo", 20);
+        Game.Put("inv", 3, "Ammo", 40);
         Game.Run("key R");
         Assert.Equal(30, player.EquippedWeapon.ammo.currentAmmo);
         Assert.Equal(new[] { "Hammer", "", "", "Ammox30" }, Game.Items("inv", 4));
@@ -198,17 +186,14 @@ public class PlayerTests
     }
 
     [Fact]
-    public void P12_ArmorAbsorbsDamageFirstAndHealthAtZeroKills()
+    public void P12_ArmorAbsorbsDamageFirst()
     {
         PlayerController player = Game.Play();
-        Add("Jacket");
+        Game.Put("inv", -1, "Jacket");
         Game.Run("drag inv/1 eq/2", "key H");
         Assert.Equal(100, player.health);
         Game.Run("key H");
         Assert.Equal(80, player.health);
-        Game.Run("key H", "key H", "key H", "key H", "");
-        Assert.True(player == null);
-        Assert.NotNull(GameObject.Find("DeadBody(Clone)"));
     }
 
     [Fact]

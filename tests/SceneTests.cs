@@ -24,26 +24,30 @@ public class SceneTests
     {
         Game.Play().hungerSpeed = 0;
         Time.deltaTime = 1;
-        Animation plane = Game.Get<Animation>("Plane1");
-        int frames = 0;
-        while (!plane.isPlaying && frames++ < 2001)
+        foreach (string name in new[] { "Plane", "Plane1" })
         {
-            EngineHost.Step();
+            Animation plane = Game.Get<Animation>(name);
+            int frames = 0;
+            while (!plane.isPlaying && frames++ < 4001)
+            {
+                EngineHost.Step();
+            }
+            Assert.Equal(name == "Plane" ? "test" : "test1", plane.playing);
+            Assert.True(Game.Get<AudioSource>(name).enabled);
+            while (plane.isPlaying && frames++ < 6002)
+            {
+                EngineHost.Step();
+            }
+            Assert.False(plane.isPlaying);
         }
-        Assert.Equal("test1", plane.playing);
-        Assert.True(Game.Get<AudioSource>("Plane1").enabled);
-        while (plane.isPlaying && frames++ < 4002)
-        {
-            EngineHost.Step();
-        }
-        Assert.False(plane.isPlaying);
     }
 
     [Fact]
     public void X6_LoadingKeepsItsScreenUntilThePlayerHasStarted()
     {
         Game.Menu();
-        Game.Run("type MainMenu/CreateServerPanel/NameField Test", "tap MainMenu OnCreateTapped", "");
+        Game.Create();
+        Game.Run("");
 
         Assert.Equal("Spawning loots...", Game.Text("Loading/LoadingText"));
         Game.Run("");

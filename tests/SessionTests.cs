@@ -10,7 +10,7 @@ public class SessionTests
 {
     static void Join()
     {
-        Game.Run("type MainMenu/CreateServerPanel/NameField Test", "tap MainMenu OnCreateTapped");
+        Game.Create();
         for (int i = 0; i < 9 && EngineHost.SceneName != Scenes.Game; i++)
         {
             EngineHost.Step();

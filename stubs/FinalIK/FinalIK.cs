@@ -1,5 +1,5 @@
 // Stands in for Final IK's AimIK and LookAtIK components (inverse kinematics on the character).
-// Plain stand-in: no bones are moved; the solver keeps the last IK position it was given.
+// Plain stand-in: no bones are moved.
 using System;
 using UnityEngine;
 
@@ -8,11 +8,8 @@ namespace RootMotion.FinalIK
     [Serializable]
     public class IKSolver
     {
-        public Vector3 IKPosition;
-
         public void SetIKPosition(Vector3 position)
         {
-            IKPosition = position;
         }
 
         public void Update()
@@ -20,7 +17,7 @@ namespace RootMotion.FinalIK
         }
     }
 
-    public class AimIK : MonoBehaviour
+    public class IK : MonoBehaviour
     {
         public IKSolver solver = new IKSolver();
 
@@ -30,13 +27,11 @@ namespace RootMotion.FinalIK
         }
     }
 
-    public class LookAtIK : MonoBehaviour
+    public class AimIK : IK
     {
-        public IKSolver solver = new IKSolver();
+    }
 
-        public void Disable()
-        {
-            enabled = false;
-        }
+    public class LookAtIK : IK
+    {
     }
 }

@@ -20,10 +20,6 @@ namespace Photon
     /// </summary>
     public class PunBehaviour : MonoBehaviour
     {
-        public virtual void OnConnectedToMaster()
-        {
-        }
-
         public virtual void OnJoinedLobby()
         {
         }

@@ -27,7 +27,7 @@ public static class PhotonNetwork
     public static bool connected { get; private set; }
 
     /// <summary>
-    /// Host read: in the lobby (connected with autoJoinLobby, not in a room).
+    /// Host read: in the lobby (connected, not in a room).
     /// </summary>
     public static bool insideLobby { get; private set; }
 
@@ -38,7 +38,7 @@ public static class PhotonNetwork
         get { return room != null; }
     }
 
-    public static PhotonPlayer player { get; private set; } = new PhotonPlayer(true, 1, "");
+    public static PhotonPlayer player { get; private set; } = new PhotonPlayer(1, "");
 
     public static PhotonPlayer masterClient
     {
@@ -93,45 +93,28 @@ public static class PhotonNetwork
         CloudRegion = region;
         Debug.Log("PhotonNetwork: connected to region " + region + ", version " + gameVersion);
 
-        if (autoJoinLobby)
-        {
-            insideLobby = true;
-            Debug.Log("PhotonNetwork: joined the lobby");
-            Send(behaviour => behaviour.OnJoinedLobby());
-            Send(behaviour => behaviour.OnReceivedRoomListUpdate());
-        }
-        else
-        {
-            Send(behaviour => behaviour.OnConnectedToMaster());
-        }
+        insideLobby = true;
+        Debug.Log("PhotonNetwork: joined the lobby");
+        Send(behaviour => behaviour.OnJoinedLobby());
+        Send(behaviour => behaviour.OnReceivedRoomListUpdate());
         return true;
     }
 
     public static void Disconnect()
     {
-        if (!connected)
-        {
-            return;
-        }
-        Debug.Log("PhotonNetwork: disconnecting");
-        DropConnection();
+        CutConnection("disconnecting");
     }
 
     /// <summary>
     /// Host call: the connection is lost; the same as Disconnect for the game.
     /// </summary>
-    public static void CutConnection()
+    public static void CutConnection(string reason = "connection lost")
     {
         if (!connected)
         {
             return;
         }
-        Debug.Log("PhotonNetwork: connection lost");
-        DropConnection();
-    }
-
-    private static void DropConnection()
-    {
+        Debug.Log("PhotonNetwork: " + reason);
         LeaveRoom();
         connected = false;
         insideLobby = false;
@@ -144,18 +127,7 @@ public static class PhotonNetwork
 
     public static RoomInfo[] GetRoomList()
     {
-        List<RoomInfo> listed = new List<RoomInfo>();
-        if (connected)
-        {
-            foreach (Room listedRoom in rooms)
-            {
-                if (listedRoom.IsVisible)
-                {
-                    listed.Add(listedRoom);
-                }
-            }
-        }
-        return listed.ToArray();
+        return connected ? rooms.ToArray() : new RoomInfo[0];
     }
 
     public static bool CreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby)
@@ -173,8 +145,7 @@ public static class PhotonNetwork
             return true;
         }
 
-        RoomOptions options = roomOptions == null ? new RoomOptions() : roomOptions;
-        Room created = new Room(roomName, options.MaxPlayers, options.IsOpen, options.IsVisible);
+        Room created = new Room(roomName, roomOptions == null ? 0 : roomOptions.MaxPlayers);
         created.players.Add(player);
         created.masterClient = player;
         rooms.Add(created);
@@ -195,10 +166,10 @@ public static class PhotonNetwork
         }
 
         Room found = FindRoom(roomName);
-        if (found == null || !found.IsOpen || !found.HasSpace)
+        if (found == null || !found.HasSpace)
         {
             Debug.Log("PhotonNetwork: joining room " + roomName + " failed");
-            Send(behaviour => behaviour.OnPhotonJoinRoomFailed(new object[] { 32758, "The room is missing, closed or full" }));
+            Send(behaviour => behaviour.OnPhotonJoinRoomFailed(new object[] { 32758, "The room is missing or full" }));
             return true;
         }
 
@@ -219,7 +190,7 @@ public static class PhotonNetwork
     /// Host call: lists a room made by someone else, with that many remote players in it (the
     /// first one is its master).
     /// </summary>
-    public static RoomInfo AddRoom(string roomName, int maxPlayers, int players, bool isOpen = true)
+    public static RoomInfo AddRoom(string roomName, int maxPlayers, int players)
     {
         if (FindRoom(roomName) != null)
         {
@@ -227,7 +198,7 @@ public static class PhotonNetwork
             return null;
         }
 
-        Room added = new Room(roomName, maxPlayers, isOpen, true);
+        Room added = new Room(roomName, maxPlayers);
         for (int i = 0; i < players; i++)
         {
             PhotonPlayer remote = NewRemotePlayer("Player " + (lastActorID + 1));
@@ -238,7 +209,10 @@ public static class PhotonNetwork
             }
         }
         rooms.Add(added);
-        RoomListChanged();
+        if (insideLobby)
+        {
+            Send(behaviour => behaviour.OnReceivedRoomListUpdate());
+        }
         return added;
     }
 
@@ -255,7 +229,6 @@ public static class PhotonNetwork
 
         PhotonPlayer remote = NewRemotePlayer(name);
         room.players.Add(remote);
-        RoomListChanged();
         return remote;
     }
 
@@ -294,7 +267,6 @@ public static class PhotonNetwork
 
         Debug.Log("PhotonNetwork: left room " + left.name);
         Send(behaviour => behaviour.OnLeftRoom());
-        RoomListChanged();
     }
 
     private static Room FindRoom(string roomName)
@@ -312,15 +284,7 @@ public static class PhotonNetwork
     private static PhotonPlayer NewRemotePlayer(string name)
     {
         lastActorID++;
-        return new PhotonPlayer(false, lastActorID, name);
-    }
-
-    private static void RoomListChanged()
-    {
-        if (insideLobby)
-        {
-            Send(behaviour => behaviour.OnReceivedRoomListUpdate());
-        }
+        return new PhotonPlayer(lastActorID, name);
     }
 
     #endregion
@@ -404,7 +368,6 @@ public static class PhotonNetwork
     /// </summary>
     public static void Reset()
     {
-        autoJoinLobby = true;
         automaticallySyncScene = false;
         CloudRegion = null;
         connected = false;
@@ -412,7 +375,7 @@ public static class PhotonNetwork
         room = null;
         rooms.Clear();
         lastActorID = 1;
-        player = new PhotonPlayer(true, 1, "");
+        player = new PhotonPlayer(1, "");
         PhotonView.ResetViews();
         PhotonVoiceSettings.ResetInstance();
     }

@@ -6,9 +6,8 @@
 /// </summary>
 public class PhotonPlayer
 {
-    internal PhotonPlayer(bool isLocal, int id, string nickName)
+    internal PhotonPlayer(int id, string nickName)
     {
-        IsLocal = isLocal;
         ID = id;
         NickName = nickName;
     }
@@ -16,8 +15,6 @@ public class PhotonPlayer
     public int ID { get; private set; }
 
     public string NickName { get; private set; }
-
-    public bool IsLocal { get; private set; }
 
     public override string ToString()
     {

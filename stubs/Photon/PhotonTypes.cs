@@ -13,15 +13,13 @@ public class PunRPC : System.Attribute
 
 /// <summary>
 /// Who runs an RPC. Everyone is in this process, so All kinds run at once, MasterClient runs
-/// only when the local player is master, Others reaches nobody.
+/// only when the local player is master.
 /// </summary>
 public enum PhotonTargets
 {
     All,
-    Others,
     MasterClient,
     AllBuffered,
-    AllViaServer,
     AllBufferedViaServer
 }
 
@@ -59,30 +57,23 @@ public class TypedLobby
 }
 
 /// <summary>
-/// The stream of values a view sends and receives each network tick. Nothing sends it here.
+/// The stream of values a view sends and receives each network tick. Nothing sends it here, so
+/// none is made.
 /// </summary>
 public class PhotonStream
 {
-    private readonly List<object> values = new List<object>();
-    private int readIndex;
+    private readonly Queue<object> values = new Queue<object>();
 
-    public PhotonStream(bool write)
-    {
-        isWriting = write;
-    }
-
-    public bool isWriting { get; private set; }
+    public bool isWriting;
 
     public void SendNext(object value)
     {
-        values.Add(value);
+        values.Enqueue(value);
     }
 
     public object ReceiveNext()
     {
-        object value = values[readIndex];
-        readIndex++;
-        return value;
+        return values.Dequeue();
     }
 }
 

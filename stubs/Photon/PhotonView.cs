@@ -95,21 +95,7 @@ public class PhotonView : UnityEngine.MonoBehaviour
             parameters = new object[0];
         }
 
-        bool reachesLocal;
-        switch (target)
-        {
-            case PhotonTargets.MasterClient:
-                reachesLocal = PhotonNetwork.isMasterClient;
-                break;
-            case PhotonTargets.Others:
-                reachesLocal = false;
-                break;
-            default:
-                reachesLocal = true;
-                break;
-        }
-
-        if (!reachesLocal)
+        if (target == PhotonTargets.MasterClient && !PhotonNetwork.isMasterClient)
         {
             return;
         }

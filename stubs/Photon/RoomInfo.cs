@@ -10,12 +10,10 @@ public class RoomInfo
     internal readonly List<PhotonPlayer> players = new List<PhotonPlayer>();
     internal PhotonPlayer masterClient;
 
-    internal RoomInfo(string name, int maxPlayers, bool isOpen, bool isVisible)
+    internal RoomInfo(string name, int maxPlayers)
     {
         this.name = name;
         this.maxPlayers = maxPlayers;
-        IsOpen = isOpen;
-        IsVisible = isVisible;
     }
 
     public string name { get; private set; }
@@ -30,10 +28,6 @@ public class RoomInfo
         get { return players.Count; }
     }
 
-    public bool IsOpen { get; private set; }
-
-    public bool IsVisible { get; private set; }
-
     internal bool HasSpace
     {
         get { return maxPlayers <= 0 || players.Count < maxPlayers; }
@@ -45,8 +39,8 @@ public class RoomInfo
 /// </summary>
 public class Room : RoomInfo
 {
-    internal Room(string name, int maxPlayers, bool isOpen, bool isVisible)
-        : base(name, maxPlayers, isOpen, isVisible)
+    internal Room(string name, int maxPlayers)
+        : base(name, maxPlayers)
     {
     }
 }

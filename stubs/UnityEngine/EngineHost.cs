@@ -120,6 +120,8 @@ namespace UnityEngine
 
         public static void Reset()
         {
+            foreach (GameObject go in objects)
+                DestroyNow(go);
             objects.Clear();
             scenes.Clear();
             prefabs.Clear();
@@ -249,8 +251,6 @@ namespace UnityEngine
                 return;
             b.awoken = true;
             Call(b, "Awake", null);
-            if (b.enabled)
-                Call(b, "OnEnable", null);
         }
 
         internal static void Destroy(Object obj)
@@ -286,8 +286,7 @@ namespace UnityEngine
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            Coroutine co = new Coroutine { owner = owner };
-            co.routines.Push(routine);
+            Coroutine co = new Coroutine { owner = owner, routine = routine };
             coroutines.Add(co);
             Advance(co);
             return co;
@@ -313,7 +312,7 @@ namespace UnityEngine
                     co.done = true;
                     continue;
                 }
-                if ((co.waitingFor != null && !co.waitingFor.done) || FrameCount < co.resumeFrame || Time.time < co.resumeTime - 1e-4f)
+                if (FrameCount < co.resumeFrame || Time.time < co.resumeTime - 1e-4f)
                     continue;
                 Advance(co);
             }
@@ -322,32 +321,16 @@ namespace UnityEngine
 
         static void Advance(Coroutine co)
         {
-            co.waitingFor = null;
-            while (co.routines.Count > 0)
+            bool more = false;
+            Guard(() => { more = co.routine.MoveNext(); });
+            if (!more)
             {
-                IEnumerator routine = co.routines.Peek();
-                bool more = false;
-                Guard(() => { more = routine.MoveNext(); });
-                if (!more)
-                {
-                    co.routines.Pop();
-                    continue;
-                }
-                object current = routine.Current;
-                co.resumeFrame = FrameCount + 1;
-                co.resumeTime = 0;
-                if (current is WaitForSeconds)
-                    co.resumeTime = Time.time + ((WaitForSeconds)current).seconds;
-                else if (current is Coroutine)
-                    co.waitingFor = (Coroutine)current;
-                else if (current is IEnumerator)
-                {
-                    co.routines.Push((IEnumerator)current);
-                    continue;
-                }
+                co.done = true;
                 return;
             }
-            co.done = true;
+            WaitForSeconds wait = co.routine.Current as WaitForSeconds;
+            co.resumeFrame = FrameCount + 1;
+            co.resumeTime = wait == null ? 0 : Time.time + wait.seconds;
         }
 
         public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation, Action<GameObject> beforeAwake)
@@ -414,8 +397,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    bool serialized = (f.IsPublic && !f.IsDefined(typeof(NonSerializedAttribute), false)) || f.IsDefined(typeof(SerializeField), false);
-                    if (serialized && !f.IsInitOnly)
+                    if (f.IsPublic && !f.IsInitOnly)
                         f.SetValue(target, CopyValue(f.GetValue(source), map));
                 }
             }
@@ -439,15 +421,6 @@ namespace UnityEngine
                 }
                 return array;
             }
-            if (value is IList && value.GetType().IsGenericType)
-            {
-                IList list = (IList)Activator.CreateInstance(value.GetType());
-                foreach (object item in (IList)value)
-                {
-                    list.Add(CopyValue(item, map));
-                }
-                return list;
-            }
             if (value.GetType().IsDefined(typeof(SerializableAttribute), false))
             {
                 object copy = Activator.CreateInstance(value.GetType(), true);
@@ -456,11 +429,6 @@ namespace UnityEngine
             }
             return value;
         }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class SerializeField : Attribute
-    {
     }
 
     [AttributeUsage(AttributeTargets.Field)]

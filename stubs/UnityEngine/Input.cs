@@ -9,26 +9,18 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None = 0,
-        Backspace = 8,
         Tab = 9,
-        Return = 13,
-        Escape = 27,
         Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        RightShift = 303,
+        E = 101, F, G, H, I,
+        R = 114,
+        U = 117, V,
         LeftShift = 304,
-        LeftControl = 306,
-        Mouse0 = 323,
-        Mouse1 = 324,
-        Mouse2 = 325
+        Mouse0 = 323
     }
 
     public struct Touch
     {
         public int fingerId;
-        public Vector2 position;
     }
 
     public static class Input
@@ -109,8 +101,7 @@ namespace UnityEngine
     public enum CursorLockMode
     {
         None,
-        Locked,
-        Confined
+        Locked
     }
 
     public static class Cursor

@@ -340,15 +340,7 @@ namespace UnityEngine
 
         public static int NameToLayer(string name)
         {
-            switch (name)
-            {
-                case "Default": return 0;
-                case "TransparentFX": return 1;
-                case "Ignore Raycast": return 2;
-                case "Water": return 4;
-                case "UI": return 5;
-            }
-            return -1;
+            return name == "Ignore Raycast" ? 2 : -1;
         }
     }
 }

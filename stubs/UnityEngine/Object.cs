@@ -110,10 +110,6 @@ namespace UnityEngine
 
         public int layer;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
@@ -336,8 +332,7 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal Stack<IEnumerator> routines = new Stack<IEnumerator>();
-        internal Coroutine waitingFor;
+        internal IEnumerator routine;
         internal float resumeTime;
         internal int resumeFrame;
         internal bool done;
@@ -393,11 +388,6 @@ namespace UnityEngine
         public Vector3 up
         {
             get { return rotation * Vector3.up; }
-        }
-
-        public Vector3 right
-        {
-            get { return rotation * Vector3.right; }
         }
 
         public void SetParent(Transform newParent, bool worldPositionStays = true)

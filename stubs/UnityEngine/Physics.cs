@@ -81,7 +81,6 @@ namespace UnityEngine
 
     public struct ContactPoint
     {
-        public Vector3 point;
         public Vector3 normal;
     }
 
@@ -89,11 +88,6 @@ namespace UnityEngine
     {
         public Transform transform;
         public ContactPoint[] contacts = new ContactPoint[0];
-
-        public GameObject gameObject
-        {
-            get { return transform.gameObject; }
-        }
 
         public IEnumerator GetEnumerator()
         {

@@ -9,17 +9,13 @@ namespace UnityEngine
     public enum DepthTextureMode
     {
         None = 0,
-        Depth = 1,
-        DepthNormals = 2,
-        MotionVectors = 4
+        Depth = 1
     }
 
     public enum FontStyle
     {
         Normal,
-        Bold,
-        Italic,
-        BoldAndItalic
+        Bold
     }
 
     public class Sprite : Object
@@ -63,7 +59,6 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public bool enabled = true;
         public Material material;
     }
 
@@ -91,21 +86,20 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>
+    /// No state machine runs here, so the current state has no name.
+    /// </summary>
     public struct AnimatorStateInfo
     {
-        internal string name;
-
         public bool IsName(string name)
         {
-            return this.name == name;
+            return false;
         }
     }
 
     public class Animator : Behaviour
     {
         static readonly Dictionary<int, string> names = new Dictionary<int, string>();
-        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-        readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         readonly Dictionary<int, float> layerWeights = new Dictionary<int, float>();
 
         public readonly List<string> triggers = new List<string>();
@@ -127,22 +121,10 @@ namespace UnityEngine
             return names.TryGetValue(id, out name) ? name : id.ToString();
         }
 
-        public void SetFloat(int id, float value) { floats[Name(id)] = value; }
-        public void SetBool(int id, bool value) { bools[Name(id)] = value; }
+        public void SetFloat(int id, float value) { }
+        public void SetBool(int id, bool value) { }
         public void SetTrigger(int id) { triggers.Add(Name(id)); }
         public void SetLayerWeight(int layerIndex, float weight) { layerWeights[layerIndex] = weight; }
-
-        public float GetFloat(string name)
-        {
-            float value;
-            return floats.TryGetValue(name, out value) ? value : 0;
-        }
-
-        public bool GetBool(string name)
-        {
-            bool value;
-            return bools.TryGetValue(name, out value) && value;
-        }
 
         public float GetLayerWeight(int layerIndex)
         {

@@ -100,23 +100,7 @@ namespace UnityEngine.EventSystems
 
     public enum EventTriggerType
     {
-        PointerEnter,
-        PointerExit,
-        PointerDown,
-        PointerUp,
-        PointerClick,
-        Drag,
-        Drop,
-        Scroll,
-        UpdateSelected,
-        Select,
-        Deselect,
-        Move,
-        InitializePotentialDrag,
-        BeginDrag,
-        EndDrag,
-        Submit,
-        Cancel
+        PointerClick
     }
 
     public class BaseEventData
@@ -141,11 +125,6 @@ namespace UnityEngine.EventSystems
         public static EventSystem current { get; private set; }
 
         public GameObject currentSelectedGameObject { get; private set; }
-
-        void Awake()
-        {
-            current = this;
-        }
 
         public bool IsPointerOverGameObject(int pointerId)
         {

@@ -5,6 +5,5 @@ namespace uConstruct.Core.Physics
 {
     public interface IUTCPhysicsIgnored
     {
-        bool ignore { get; }
     }
 }

@@ -6,7 +6,7 @@ using UnityEngine;
 
 namespace uConstruct.Extensions.PCloudExtension
 {
-    public class PhotonCloudBuildingPlacer : MonoBehaviour
+    public abstract class PhotonCloudBuildingPlacer : MonoBehaviour
     {
         /// <summary>
         /// How far the ray looks for a collider to put the preview on.
@@ -39,27 +39,15 @@ namespace uConstruct.Extensions.PCloudExtension
         /// </summary>
         public BaseBuilding currentBuilding;
 
-        private Camera chosenCamera;
         private GameObject preview;
         private GameObject previewPrefab;
 
-        public virtual Camera playerCamera
-        {
-            get { return chosenCamera; }
-            set { chosenCamera = value; }
-        }
+        public virtual Camera playerCamera { get; set; }
 
         /// <summary>
-        /// The ray the preview follows: the camera's forward ray.
+        /// The ray the preview follows, given by the placer on the player.
         /// </summary>
-        public virtual Ray ray
-        {
-            get
-            {
-                Transform from = playerCamera != null ? playerCamera.transform : transform;
-                return new Ray(from.position, from.forward);
-            }
-        }
+        public abstract Ray ray { get; }
 
         public virtual void Awake()
         {
@@ -67,11 +55,6 @@ namespace uConstruct.Extensions.PCloudExtension
 
         public virtual void Start()
         {
-            if (playerCamera == null)
-            {
-                playerCamera = Camera.main;
-            }
-            ApplyControlsToDemoUI();
         }
 
         public virtual void Update()
@@ -127,25 +110,8 @@ namespace uConstruct.Extensions.PCloudExtension
             DestroyCurrentBuilding();
         }
 
-        /// <summary>
-        /// Removes a building for everyone.
-        /// </summary>
         public virtual void DestroyBuilding(BaseBuilding _building, RaycastHit hit)
         {
-            if (_building == null)
-            {
-                return;
-            }
-
-            PhotonCloudBuilding networked = _building as PhotonCloudBuilding;
-            if (networked != null)
-            {
-                networked.AssingNetworkedHealth(0);
-            }
-            else
-            {
-                Destroy(_building.gameObject);
-            }
         }
 
         /// <summary>

@@ -1,6 +1,6 @@
 // Stands in for PhotonCloudEntitiesManager of the uConstruct building-system add-on (its Photon
-// Cloud extension): the keeper of the room's buildings, kept across scene loads. A plain
-// stand-in: it records the room joined.
+// Cloud extension): the keeper of the room's buildings. A plain stand-in: the networked buildings
+// keep themselves, so a joined room asks nothing of it.
 using UnityEngine;
 
 namespace uConstruct.Extensions.PCloudExtension
@@ -9,25 +9,13 @@ namespace uConstruct.Extensions.PCloudExtension
     {
         public static PhotonCloudEntitiesManager instance;
 
-        /// <summary>
-        /// The room last joined; null before.
-        /// </summary>
-        public string roomName;
-
-        public virtual void Awake()
+        void Awake()
         {
-            if (instance != null && instance != this)
-            {
-                Destroy(gameObject);
-                return;
-            }
             instance = this;
-            DontDestroyOnLoad(gameObject);
         }
 
-        public virtual void OnJoinedRoom()
+        public void OnJoinedRoom()
         {
-            roomName = PhotonNetwork.room != null ? PhotonNetwork.room.name : null;
         }
     }
 }
