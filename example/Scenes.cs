@@ -1,7 +1,6 @@
 // The engine's host part: the prefabs, the item database and the two scenes, built with the
 // names and hierarchies the game's scripts look up. Art is blank: named placeholders only.
 using System;
-using System.Collections.Generic;
 using Area730.Admob;
 using Digicrafts.IAP;
 using RootMotion.FinalIK;
@@ -15,7 +14,6 @@ public static class Scenes
     public const string Game = "TheGame";
     public const int InteractiveLayer = 8;
 
-    static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
     static Item[] items;
 
     // Clears the engine and the services, registers the prefabs and scenes and opens the menu.
@@ -27,7 +25,6 @@ public static class Scenes
         PlayerController.skinColorIndex = 0;
         Inventory.MaxSlots = 12;
         GUIMaster.isPaused = false;
-        prefabs.Clear();
         EngineHost.Build(BuildPrefabs);
         EngineHost.RegisterScene(Menu, BuildMenu);
         EngineHost.RegisterScene(Game, BuildGame);
@@ -64,8 +61,12 @@ public static class Scenes
 
     static GameObject Prefab(GameObject go)
     {
-        prefabs[go.name] = go;
         return EngineHost.RegisterPrefab(go);
+    }
+
+    static GameObject Prefab(string name)
+    {
+        return Resources.Load<GameObject>(name);
     }
 
     static GameObject Networked(string name, float radius, string tag, int layer)
@@ -147,7 +148,7 @@ public static class Scenes
         player.AddComponent<AudioListener>();
         player.AddComponent<PhotonVoiceRecorder>().enabled = false;
         PlayerController controller = player.AddComponent<PlayerController>();
-        player.AddComponent<PlayerBuilding>().buildings = new GameObject[] { prefabs["Wall"] };
+        player.AddComponent<PlayerBuilding>().buildings = new GameObject[] { Prefab("Wall") };
         Transform root = player.transform;
 
         Transform cameraController = Make("CameraController", root, typeof(CameraController)).transform;
@@ -172,8 +173,8 @@ public static class Scenes
         controller.armSkinMaterials = new Material[] { Asset<Material>("ArmSkin0"), Asset<Material>("ArmSkin1"), Asset<Material>("ArmSkin2") };
 
         controller.interactiveLayerMask = 1 << InteractiveLayer;
-        controller.deadBody = prefabs["DeadBody"];
-        controller.bloodEffect = prefabs["Blood"];
+        controller.deadBody = Prefab("DeadBody");
+        controller.bloodEffect = Prefab("Blood");
         controller.punchSFX = Asset<AudioClip>("Punch");
         controller.gotHitSFX = Asset<AudioClip>("GotHit");
         controller.dieSFX = Asset<AudioClip>("Die");
@@ -183,7 +184,7 @@ public static class Scenes
             new FootStep { tag = "Wood", rightFootSoundEffects = new AudioClip[] { Asset<AudioClip>("WoodStepRight") }, leftFootSoundEffects = new AudioClip[] { Asset<AudioClip>("WoodStepLeft") } }
         };
 
-        Impact[] impacts = new Impact[] { new Impact { tag = "Untagged", impactSFX = Asset<AudioClip>("Impact"), decal = prefabs["Decal"] } };
+        Impact[] impacts = new Impact[] { new Impact { tag = "Untagged", impactSFX = Asset<AudioClip>("Impact"), decal = Prefab("Decal") } };
         controller.weapons = new Weapon[]
         {
             NewWeapon("Hammer", arms, tpsChild, true, 15, impacts),
@@ -201,8 +202,8 @@ public static class Scenes
         weapon.tpsWeapon.SetActive(false);
         weapon.fpsMuzzleFlashSpawn = weapon.fpsWeapon.transform;
         weapon.tpsMuzzleFlashSpawn = weapon.tpsWeapon.transform;
-        weapon.muzzleFlush = prefabs["MuzzleFlash"];
-        weapon.bullet = prefabs["Bullet"];
+        weapon.muzzleFlush = Prefab("MuzzleFlash");
+        weapon.bullet = Prefab("Bullet");
         weapon.crosshair = Asset<Sprite>(name + "Crosshair");
         weapon.shootSFX = Asset<AudioClip>(name + "Shoot");
         weapon.reloadSFX = Asset<AudioClip>(name + "Reload");
@@ -297,7 +298,7 @@ public static class Scenes
         rock.amount = 2;
 
         NetworkMaster master = Make("NetworkMaster", null, typeof(PhotonView), typeof(NetworkMaster)).GetComponent<NetworkMaster>();
-        master.playerPrefab = prefabs["Player"];
+        master.playerPrefab = Prefab("Player");
         Transform spawn1 = Make("SpawnPoint1", master.transform).transform;
         Transform spawn2 = Make("SpawnPoint2", master.transform).transform;
         spawn2.position = new Vector3(0, 0, 20);
@@ -321,13 +322,13 @@ public static class Scenes
     static void BuildInventory()
     {
         Inventory inventory = Ui("InventoryCanvas", null, typeof(Inventory)).GetComponent<Inventory>();
-        inventory.inventorySlot = prefabs["InventorySlot"];
-        inventory.equipmentSlot = prefabs["EquipmentSlot"];
-        inventory.quickAccessSlot = prefabs["QuickAccessSlot"];
-        inventory.lootingSlot = prefabs["LootingSlot"];
-        inventory.inventoryItem = prefabs["InventoryItem"];
-        inventory.craftingItem = prefabs["CraftingItem"];
-        inventory.craftingRequirement = prefabs["CraftingRequirement"];
+        inventory.inventorySlot = Prefab("InventorySlot");
+        inventory.equipmentSlot = Prefab("EquipmentSlot");
+        inventory.quickAccessSlot = Prefab("QuickAccessSlot");
+        inventory.lootingSlot = Prefab("LootingSlot");
+        inventory.inventoryItem = Prefab("InventoryItem");
+        inventory.craftingItem = Prefab("CraftingItem");
+        inventory.craftingRequirement = Prefab("CraftingRequirement");
         Transform root = inventory.transform;
 
         Transform crafting = Ui("CraftingPanel", Ui("CraftingText", root).transform).transform;

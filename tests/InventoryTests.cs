@@ -150,8 +150,8 @@ public class InventoryTests
         }
         Game.Run("click " + button, "tap InventoryCanvas OnWeaponsButtonClicked");
         Assert.Equal("Woodx4", Game.Items("inv", 4)[3]);
-        Assert.True(Scenes.Find(Crafting + "WeaponsButton/WeaponsScrollView").gameObject.activeSelf);
-        Assert.False(Scenes.Find(Crafting + "ToolsButton/ToolsScrollView").gameObject.activeSelf);
+        Assert.True(Game.Shown(Crafting + "WeaponsButton/WeaponsScrollView"));
+        Assert.False(Game.Shown(Crafting + "ToolsButton/ToolsScrollView"));
     }
 
     [Fact]

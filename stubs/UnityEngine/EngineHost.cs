@@ -91,7 +91,7 @@ namespace UnityEngine
                 {
                     Guard(action);
                 }
-                foreach (MonoBehaviour b in Behaviours())
+                foreach (MonoBehaviour b in Object.FindObjectsOfType<MonoBehaviour>())
                 {
                     if (!b.started && b.awoken && b.isActiveAndEnabled && !b.IsDestroyed)
                     {
@@ -148,25 +148,9 @@ namespace UnityEngine
             }
         }
 
-        static List<MonoBehaviour> Behaviours()
-        {
-            List<MonoBehaviour> list = new List<MonoBehaviour>();
-            foreach (GameObject go in SceneObjects())
-            {
-                if (!go.activeInHierarchy)
-                    continue;
-                foreach (Component c in go.components)
-                {
-                    if (c is MonoBehaviour)
-                        list.Add((MonoBehaviour)c);
-                }
-            }
-            return list;
-        }
-
         static void Message(string name)
         {
-            foreach (MonoBehaviour b in Behaviours())
+            foreach (MonoBehaviour b in Object.FindObjectsOfType<MonoBehaviour>())
             {
                 if (b.started && b.isActiveAndEnabled && !b.IsDestroyed)
                     Call(b, name, null);

@@ -135,11 +135,6 @@ namespace UnityEngine
             get { return this; }
         }
 
-        internal override bool IsDestroyed
-        {
-            get { return destroyed; }
-        }
-
         internal bool IsPrefab
         {
             get { return transform.root.gameObject.prefab; }
