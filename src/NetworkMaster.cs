@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using ControlFreak2;
 using CodeStage.AntiCheat.ObscuredTypes;
@@ -41,7 +42,8 @@ public class NetworkMaster : Photon.PunBehaviour
 
     private void Start()
     {
-        SpawnItems();
+        if (PhotonNetwork.isMasterClient)
+            SpawnItems();
         StartCoroutine(CreatePlayer());
     }
 
@@ -145,9 +147,9 @@ public class NetworkMaster : Photon.PunBehaviour
         int countdown = respawnTime;
         while (countdown > 0)
         {
+            guiMaster.interactiveText.text = countdown.ToString();
             yield return new WaitForSeconds(1f);
 
-            guiMaster.interactiveText.text = countdown.ToString();
             countdown--;
         }
 
@@ -192,8 +194,8 @@ public class NetworkMaster : Photon.PunBehaviour
 
                 if (data.ContainsKey("PlayerPositionX") && data.ContainsKey("PlayerPositionY") && data.ContainsKey("PlayerPositionZ"))
                 {
-                    position = new Vector3(float.Parse(data["PlayerPositionX"].Value), float.Parse(data["PlayerPositionY"].Value),
-                        float.Parse(data["PlayerPositionZ"].Value));
+                    position = new Vector3(float.Parse(data["PlayerPositionX"].Value, CultureInfo.InvariantCulture), float.Parse(data["PlayerPositionY"].Value, CultureInfo.InvariantCulture),
+                        float.Parse(data["PlayerPositionZ"].Value, CultureInfo.InvariantCulture));
                 }
                 else
                 {
@@ -243,9 +245,9 @@ public class NetworkMaster : Photon.PunBehaviour
                 {
                     Dictionary<string, string> data = new Dictionary<string, string>()
                     {
-                        {"PlayerPositionX", position.x.ToString()},
-                        {"PlayerPositionY", position.y.ToString()},
-                        {"PlayerPositionZ", position.z.ToString()}
+                        {"PlayerPositionX", position.x.ToString(CultureInfo.InvariantCulture)},
+                        {"PlayerPositionY", position.y.ToString(CultureInfo.InvariantCulture)},
+                        {"PlayerPositionZ", position.z.ToString(CultureInfo.InvariantCulture)}
                     };
 
                     UpdateUserDataRequest request = new UpdateUserDataRequest()

@@ -423,7 +423,7 @@ public class PlayerController : Photon.MonoBehaviour, IUTCPhysicsIgnored
             horizontal = CF2Input.GetAxis("Horizontal");
             vertical = CF2Input.GetAxis("Vertical");
 
-            IsMoving = horizontal != 0 && vertical != 0;
+            IsMoving = horizontal != 0 || vertical != 0;
             isRunning = CF2Input.GetKey(KeyCode.LeftShift) && vertical > 0 && horizontal == 0;
             isJumping = CF2Input.GetKeyDown(KeyCode.Space) && isGrounded;
 
@@ -431,12 +431,12 @@ public class PlayerController : Photon.MonoBehaviour, IUTCPhysicsIgnored
 
             if (isJumping)
             {
-                verticalVelocity = maxJumpHeight;
+                verticalVelocity = maxJumpVelocity;
             }
 
-            if (CF2Input.GetKeyUp(KeyCode.Space) && verticalVelocity > minJumpHeight)
+            if (CF2Input.GetKeyUp(KeyCode.Space) && verticalVelocity > minJumpVelocity)
             {
-                verticalVelocity = minJumpHeight;
+                verticalVelocity = minJumpVelocity;
             }
 
             myRigidbody.velocity = Vector3.up * verticalVelocity;
@@ -554,8 +554,8 @@ public class PlayerController : Photon.MonoBehaviour, IUTCPhysicsIgnored
                 if (CF2Input.GetMouseButtonDown(0))
                 {
 
-                    if ((isRisingFist && Time.time - punshAttackTime > nextAttackTime) ||
-                        (isMeleeReady && Time.time - EquippedWeapon.attackTime > nextAttackTime))
+                    if ((isRisingFist && Time.time > nextAttackTime) ||
+                        (isMeleeReady && Time.time > nextAttackTime))
                     {
 
                         photonView.RPC("PunchOrMelee", PhotonTargets.AllBuffered);
@@ -592,7 +592,7 @@ public class PlayerController : Photon.MonoBehaviour, IUTCPhysicsIgnored
 
                     if (EquippedWeapon.ammo.currentAmmo > 0)
                     {
-                        if (Time.time - EquippedWeapon.fireRate > nextFireTime && !IsPlaying(3, "Reload"))
+                        if (Time.time > nextFireTime && !IsPlaying(3, "Reload"))
                         {
                             bulletPosition = hit.transform == null ? Vector3.zero : hit.point;
 
@@ -1063,7 +1063,7 @@ public class PlayerController : Photon.MonoBehaviour, IUTCPhysicsIgnored
 
                     if (hit.transform.GetComponent<PhotonView>())
                     {
-                        hit.transform.GetComponent<PhotonView>().RPC("ApplyDamage", PhotonTargets.AllBufferedViaServer, IsAiming ? EquippedWeapon.hitDamage : punchHitDamage, true);
+                        hit.transform.GetComponent<PhotonView>().RPC("ApplyDamage", PhotonTargets.AllBufferedViaServer, IsHoldingWeapon ? EquippedWeapon.hitDamage : punchHitDamage, true);
                     }
 
                     break;
@@ -1086,7 +1086,7 @@ public class PlayerController : Photon.MonoBehaviour, IUTCPhysicsIgnored
 
                     if (building)
                     {
-                        building.AssingNetworkedHealth(building.health - (IsAiming ? EquippedWeapon.hitDamage : punchHitDamage));
+                        building.AssingNetworkedHealth(building.health - (IsHoldingWeapon ? EquippedWeapon.hitDamage : punchHitDamage));
                     }
                     
                     break;
@@ -1115,7 +1115,7 @@ public class PlayerController : Photon.MonoBehaviour, IUTCPhysicsIgnored
         var gravityY = Mathf.Abs(Physics.gravity.y);
 
         minJumpVelocity = Mathf.Sqrt(2 * gravityY * minJumpHeight);
-        maxJumpVelocity = gravityY * timeToJumpApex;
+        maxJumpVelocity = Mathf.Sqrt(2 * gravityY * maxJumpHeight);
 
     }
 
@@ -1376,9 +1376,11 @@ public class PlayerController : Photon.MonoBehaviour, IUTCPhysicsIgnored
 
         if (IsMine)
         {
+            fpsAnimator.SetFloat(gestureIndexHash, gestureIndex);
             fpsAnimator.SetTrigger(gestureHash);
         }
 
+        tpsAnimator.SetFloat(gestureIndexHash, gestureIndex);
         tpsAnimator.SetTrigger(gestureHash);
 
     }
@@ -1507,7 +1509,7 @@ public class PlayerController : Photon.MonoBehaviour, IUTCPhysicsIgnored
             ModifyHealth(amount, true);
         }
 
-        hunger += amount;
+        hunger = Mathf.Min(hunger + amount, 100);
         guiMaster.UpdateHunger(hunger);
     }
 

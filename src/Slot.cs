@@ -76,6 +76,7 @@ public abstract class Slot : MonoBehaviour, IDropHandler
             itemData.Slot = this;
             ItemData.Slot = tempSlot;
             tempSlot.ItemData = ItemData;
+            ItemData.Container = itemData.Container;
             ItemData = itemData;
         }
 

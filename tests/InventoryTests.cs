@@ -97,9 +97,12 @@ public class InventoryTests
         Game.Put("qa", 2, "Jacket");
         Game.Run("click qa/0/#0", "click qa/1/#0", "click qa/2/#0", "");
         Assert.Equal("Knife", player.EquippedWeapon.weaponName);
-        Assert.InRange(player.hunger, 125, 130);
+        Assert.InRange(player.hunger, 99, 100);
         Assert.True(player.equipment.Find("Body/Jacket").gameObject.activeSelf);
         Assert.True(Inventory.Instance.QuickAccessSlots[1].IsEmpty);
+        Game.Put("inv", 1, "Rifle");
+        Game.Run("drag inv/1 qa/0", "click qa/0/#0", "click inv/1/#0", "");
+        Assert.Equal("Rifle", player.EquippedWeapon.weaponName);
     }
 
     [Fact]
@@ -200,7 +203,7 @@ public class InventoryTests
         PhotonCloudBuilding wall = GameObject.Find("Wall(Clone)").GetComponent<PhotonCloudBuilding>();
         Assert.True(Inventory.Instance.EquipmentSlots[5].IsEmpty);
 
-        wall.health = 15;
+        wall.health = 20;
         Game.Run("drag inv/0 eq/5", "axis Vertical 1", "frames 20", "axis Vertical 0", "frames 40");
         Hit(1);
         Assert.Equal(5, wall.health);

@@ -40,9 +40,9 @@ public class PlayerTests
         Game.Run("hold Space", "", "release Space", "");
         Assert.Equal(0, body.velocity.y);
         Game.Run("send \"My Player\" OnCollisionStay Ground", "hold Space", "");
-        Assert.Equal(player.maxJumpHeight, body.velocity.y);
+        Assert.Equal(Mathf.Sqrt(2 * 9.81f * player.maxJumpHeight), body.velocity.y, 0.01f);
         Game.Run("release Space", "");
-        Assert.Equal(player.minJumpHeight, body.velocity.y);
+        Assert.Equal(Mathf.Sqrt(2 * 9.81f * player.minJumpHeight), body.velocity.y, 0.01f);
     }
 
     [Fact]
@@ -145,6 +145,8 @@ public class PlayerTests
         Assert.NotNull(GameObject.Find("Blood(Clone)"));
         Game.Run("key Mouse0", "frames 20");
         Assert.Single(Game.Get<Animator>("Bob/TPSController").triggers, "GotHit");
+        Game.Run("frames 40", "key Mouse0", "frames 20");
+        Assert.Equal(2, Game.Get<Animator>("Bob/TPSController").triggers.FindAll(t => t == "GotHit").Count);
 
         player.transform.position = new Vector3(0, 0, -10);
         Game.Run("axis Mouse Y -90", "", "axis Mouse Y 0", "frames 110", "key Mouse0", "frames 20");
@@ -159,7 +161,7 @@ public class PlayerTests
         player.Equip("Rifle");
         Game.Run("key F", "hold Mouse0", "frames 50");
         Ammo ammo = player.EquippedWeapon.ammo;
-        Assert.InRange(ammo.currentAmmo, 1, 29);
+        Assert.Equal(21, ammo.currentAmmo);
         Assert.Equal(30 - ammo.currentAmmo, player.myAudioSource.playCount);
         Assert.Equal("0\n0\n" + ammo.currentAmmo + "\n", ObscuredPrefs.GetString("Ammo").Replace("\r", ""));
         ammo.currentAmmo = 0;

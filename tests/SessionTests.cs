@@ -34,6 +34,11 @@ public class SessionTests
 
         EngineHost.Step(2);
         Assert.Contains(PlayerController.Instance.transform.position.z, new float[] { 0, 20 });
+
+        Game.Menu();
+        Game.Run("room Pub[a/]0[a/] 10 3", "", "click MainMenu/ServerListPanel/Servers/#0/JoinButton", "frames 5");
+        Assert.NotNull(PlayerController.Instance);
+        Assert.Null(GameObject.Find("Barrel(Clone)"));
     }
 
     [Fact]
@@ -105,7 +110,7 @@ public class SessionTests
         }
         Assert.True(Game.Get<UnityEngine.UI.Image>("GUIMaster/DeathScreen").enabled);
         EngineHost.Step(50);
-        Assert.Equal("10", Game.Text("GUIMaster/InteractiveText"));
+        Assert.Equal("9", Game.Text("GUIMaster/InteractiveText"));
 
         EngineHost.Step(460);
         Assert.False(Game.Get<UnityEngine.UI.Image>("GUIMaster/DeathScreen").enabled);
