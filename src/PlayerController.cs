@@ -554,8 +554,7 @@ public class PlayerController : Photon.MonoBehaviour, IUTCPhysicsIgnored
                 if (CF2Input.GetMouseButtonDown(0))
                 {
 
-                    if ((isRisingFist && Time.time > nextAttackTime) ||
-                        (isMeleeReady && Time.time > nextAttackTime))
+                    if ((isRisingFist || isMeleeReady) && Time.time > nextAttackTime)
                     {
 
                         photonView.RPC("PunchOrMelee", PhotonTargets.AllBuffered);
