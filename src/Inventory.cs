@@ -514,7 +514,7 @@ public class Inventory : MonoBehaviour
     /// </summary>
     public void AddItem(Item newItem)
     {
-        bool stackRemained = false;
+        bool stackAbsorbed = false;
 
         if (newItem.IsStackable)
         {
@@ -541,9 +541,7 @@ public class Inventory : MonoBehaviour
                             item.stack += newItem.stack;
                             newItem.stack = 0;
                             InventorySlots[i].ItemData.UpdateItemCountText();
-                            // Despite its name, stackRemained is set when the whole incoming stack
-                            // was absorbed, and that skips the empty-slot placement.
-                            stackRemained = true;
+                            stackAbsorbed = true;
                             break;
                         }
                     }
@@ -551,7 +549,7 @@ public class Inventory : MonoBehaviour
             }
         }
 
-        if (!stackRemained)
+        if (!stackAbsorbed)
         {
             //Add the item to the first empty slot.
             for (int i = 0; i < InventorySlots.Count; i++)
@@ -816,13 +814,13 @@ public class Inventory : MonoBehaviour
                         Item item = InventorySlots[j].ItemData.Item;
                         if (item.name == craftingRequirement.name)
                         {
-                            int neededAmout = craftingRequirement.amount - currentAmounts[i];
+                            int neededAmount = craftingRequirement.amount - currentAmounts[i];
                             // A stack exactly equal to the need falls to the else branch. That
                             // stack is destroyed, and the count check then ends the search.
-                            if (item.stack > neededAmout)
+                            if (item.stack > neededAmount)
                             {
 
-                                item.stack -= neededAmout;
+                                item.stack -= neededAmount;
                                 InventorySlots[j].ItemData.UpdateItemCountText();
                                 break;
                             }

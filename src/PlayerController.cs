@@ -83,7 +83,7 @@ public class PlayerController : Photon.MonoBehaviour, IUTCPhysicsIgnored
     private Animator tpsAnimator;
 
     private AimIK aimIK;
-    private LookAtIK lookAtAK;
+    private LookAtIK lookAtIK;
 
     public AudioSource myAudioSource;
 
@@ -236,7 +236,7 @@ public class PlayerController : Photon.MonoBehaviour, IUTCPhysicsIgnored
         guiMaster = GameObject.Find("GUIMaster").GetComponent<GUIMaster>();
 
         aimIK = tpsController.GetComponent<AimIK>();
-        lookAtAK = tpsController.GetComponent<LookAtIK>();
+        lookAtIK = tpsController.GetComponent<LookAtIK>();
 
         myRigidbody = GetComponent<Rigidbody>();
         myAudioSource = myTransform.FindChild("PlayerSounds").GetComponent<AudioSource>();
@@ -258,7 +258,7 @@ public class PlayerController : Photon.MonoBehaviour, IUTCPhysicsIgnored
         crosshair = GameObject.Find("Crosshair").GetComponent<Image>();
 
         aimIK.Disable();
-        lookAtAK.Disable();
+        lookAtIK.Disable();
 
         cameraController.Initialize();
 
@@ -451,11 +451,11 @@ public class PlayerController : Photon.MonoBehaviour, IUTCPhysicsIgnored
             var camTransform = (viewMode == ViewMode.FPS) ? fpsCameraTransform : tpsCameraTransform;
 
             Vector3 front = camTransform.forward;
-            Vector3 ogigin = myTransform.position + Vector3.up * cameraController.heightOffset;
+            Vector3 origin = myTransform.position + Vector3.up * cameraController.heightOffset;
 
-            Debug.DrawRay(ogigin, front * 20, Color.red);
+            Debug.DrawRay(origin, front * 20, Color.red);
 
-            if (Physics.Raycast(ogigin, front, out hit, 20, interactiveLayerMask))
+            if (Physics.Raycast(origin, front, out hit, 20, interactiveLayerMask))
             {
                 var distance = Vector3.Distance(myTransform.position, hit.transform.position);
 
@@ -547,7 +547,7 @@ public class PlayerController : Photon.MonoBehaviour, IUTCPhysicsIgnored
                 guiMaster.interactiveText.text = string.Empty;
             }
 
-            Physics.Raycast(ogigin, front, out hit, IsHoldingWeapon ? EquippedWeapon.hitDistance : punchHitDistance);
+            Physics.Raycast(origin, front, out hit, IsHoldingWeapon ? EquippedWeapon.hitDistance : punchHitDistance);
 
             if (!playerBuilding.IsBuilding)
             {
@@ -710,8 +710,8 @@ public class PlayerController : Photon.MonoBehaviour, IUTCPhysicsIgnored
         tpsAnimator.SetLayerWeight(2, meleeWeight);
         tpsAnimator.SetLayerWeight(3, gunWeight);
 
-        lookAtAK.solver.SetIKPosition(lookAtTargetPosition);
-        lookAtAK.solver.Update();
+        lookAtIK.solver.SetIKPosition(lookAtTargetPosition);
+        lookAtIK.solver.Update();
 
         if (IsAiming)
         {
@@ -1163,15 +1163,15 @@ public class PlayerController : Photon.MonoBehaviour, IUTCPhysicsIgnored
     private void SyncPlayerMovement()
     {
 
-        var syncedRotation = Quaternion.Euler(tpsController.eulerAngles.x, lastPlayerRotationY, tpsController.eulerAngles.z);
+        var lastPlayerRotation = Quaternion.Euler(tpsController.eulerAngles.x, lastPlayerRotationY, tpsController.eulerAngles.z);
 
-        var syncerdPosition = Vector3.Lerp(tpsController.position, lastPlayerPosition, 0.1f);
-        var syncedRotation2 = Quaternion.Lerp(tpsController.rotation, syncedRotation, 0.1f);
+        var syncedPosition = Vector3.Lerp(tpsController.position, lastPlayerPosition, 0.1f);
+        var syncedRotation = Quaternion.Lerp(tpsController.rotation, lastPlayerRotation, 0.1f);
 
         lookAtTargetPosition = Vector3.Lerp(lookAtTargetPosition, lastLookAtTargetPosition, 0.1f);
 
-        myRigidbody.MovePosition(syncerdPosition);
-        myRigidbody.MoveRotation(syncedRotation2);
+        myRigidbody.MovePosition(syncedPosition);
+        myRigidbody.MoveRotation(syncedRotation);
 
         myRigidbody.velocity = Vector3.Lerp(myRigidbody.velocity, lastPlayerVelocity, 0.1f);
 

@@ -19,9 +19,9 @@ public class planetest : MonoBehaviour
     IEnumerator MyCoroutine()
     {
         int wait_time = Random.Range(60, 2000);
-        int wait_time2 = Random.Range(60, 500);
-        yield return new WaitForSeconds(wait_time2);
-        print("I waited for " + wait_time2 + "sec");
+        int start_wait_time = Random.Range(60, 500);
+        yield return new WaitForSeconds(start_wait_time);
+        print("I waited for " + start_wait_time + "sec");
 
         animation.Play("test");
         audio.enabled = true;
