@@ -74,7 +74,7 @@ public class Inventory : MonoBehaviour
         RectTransform = this.transform as RectTransform;
 
         craftingCanvas = RectTransform.FindChild("CraftingText").gameObject;
-        lootingCanvas = RectTransform.transform.FindChild("LootingText").gameObject;
+        lootingCanvas = RectTransform.FindChild("LootingText").gameObject;
         inventoryRectTransform = RectTransform.FindChild("InventoryText").GetChild(0) as RectTransform;
         equipmentRectTransform = RectTransform.FindChild("EquipmentText").GetChild(0) as RectTransform;
         quickAccessRectTransform = RectTransform.FindChild("QuickAccessText").GetChild(0) as RectTransform;
@@ -402,11 +402,11 @@ public class Inventory : MonoBehaviour
     /// </summary>
     void SetActive(bool active)
     {
-        foreach (var child in RectTransform)
+        foreach (Transform child in RectTransform)
         {
-            if (((Transform)child).name=="QuickAccessText")
+            if (child.name=="QuickAccessText")
                 continue;
-            ((Transform)child).gameObject.SetActive(active);
+            child.gameObject.SetActive(active);
         }
 
         IsOpen = active;
@@ -494,8 +494,7 @@ public class Inventory : MonoBehaviour
 
         }
 
-        GameObject newItemGo = Instantiate(inventoryItem)
-        as GameObject;
+        GameObject newItemGo = Instantiate(inventoryItem);
         newItemGo.name = newItem.name;
         newItemGo.GetComponent<Image>().sprite = newItem.normalIcon;
         newItemGo.transform.SetParent(slot.RectTransform, false);

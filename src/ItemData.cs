@@ -41,7 +41,7 @@ public class ItemData : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
         {
             case "Ammo":
                 PlayerController.Instance.Reload(this);
-                destroy = Item.stack == 0 ? true : false;
+                destroy = Item.stack == 0;
                 break;
             case "Food":
                 PlayerController.Instance.IncreaseHunger(Item.value);
@@ -64,7 +64,7 @@ public class ItemData : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
             Item.model.name, 
             dropPosition, 
             Quaternion.identity, 
-            (int)0, 
+            0, 
             new object[] { Item.stack, Item.value, Item.armor });
         Destroy(gameObject);
     }

@@ -201,7 +201,7 @@ public class MainMenu : Photon.PunBehaviour
         string serverName = serverNameString[0];
         string isOfficialServer = serverNameString[1];
         string serverPassword = serverNameString[2];
-        bool isPrivate = string.IsNullOrEmpty(serverPassword) ? false : true;
+        bool isPrivate = !string.IsNullOrEmpty(serverPassword);
         serverPasswordInputField.gameObject.SetActive(isPrivate);
 
         Text serverText = server.FindChild("ServerNameText").GetComponent<Text>();

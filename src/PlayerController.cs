@@ -1415,9 +1415,7 @@ public class PlayerController : Photon.MonoBehaviour, IUTCPhysicsIgnored
 
         bodySkinRenderer.material = bodySkinMaterials[index];
 
-        var bodyRendererChildren = bodySkinRenderer.transform;
-
-        foreach (Transform bodyEquipmentRenderer in bodyRendererChildren)
+        foreach (Transform bodyEquipmentRenderer in bodySkinRenderer.transform)
         {
             bodyEquipmentRenderer.GetComponent<SkinnedMeshRenderer>().material = bodySkinMaterials[index];
         }
