@@ -60,7 +60,7 @@ public class PlayerBuilding : PhotonCloudBuildingPlacer
         base.PlaceBuilding();
 
         // Return to normal mode if building placed
-        Inventory.Instance.GetEquipmentSlot(5).ItemData.Destroy();
+        Inventory.Instance.GetEquipmentSlot((int)ItemType.Equip).ItemData.Destroy();
         currentSlot = -1;
         currentID = -1;
     }
