@@ -379,9 +379,9 @@ namespace UnityEngine
         {
             for (Type t = source.GetType(); t != null && t != typeof(Component) && t != typeof(object); t = t.BaseType)
             {
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsPublic && !f.IsInitOnly)
+                    if (!f.IsInitOnly)
                         f.SetValue(target, CopyValue(f.GetValue(source), map));
                 }
             }
